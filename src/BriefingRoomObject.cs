@@ -110,7 +110,7 @@ public class BriefingRoomObject : MonoBehaviour
 		// The avatar is hidden while briefing and shown on the results screen, where it plays the
 		// victory or defeat animation.
 		MainGameCamera.AvatarSetVisible( !is_brief );
-		MainGameCamera.SetAvatarAtCamera();
+		MainGameCamera.SetAvatarAtCamera(false);
 
 		if ( !is_brief )
 		{
@@ -332,7 +332,7 @@ public class BriefingRoomObject : MonoBehaviour
 			{
 				// The creature spawns only while briefing, so the LevelSuccess and LevelFail
 				// branches of the state below cannot be reached from here.
-				mBriefingRoomCreature = GameManager.Instance.CreateCreature( mCreatureType, mElementType, creature_position, Quaternion.AngleAxis(0.0f, Vector3.up), mScale );
+				mBriefingRoomCreature = GameManager.Instance.CreateCreature( mCreatureType, mElementType, creature_position, Quaternion.AngleAxis(0.0f, Vector3.up), mScale, 0.0f );
 
 				if ( mBriefingRoomCreature != null )
 				{

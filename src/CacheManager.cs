@@ -332,7 +332,7 @@ public class CacheManager
 	}
 	
     // -------------------------------------------------------------------------------------------------
-    public static Object	GetPrefab(ePrefabID prefab_id, bool force_load)
+    public static Object	GetPrefab(ePrefabID prefab_id, bool force_load = true)
     {
         // IDs with no registration, such as None, Count, Ice_Bomb and Ice_Explosion, return null
         // and are never queued.

@@ -110,7 +110,7 @@ public class ChamberObject : MonoBehaviour
         MainGameCamera.AvatarSetVisible(true);
         MainGameCamera.SetAvatarAtCamera(false);
 		MainGameCamera.AvatarRequestIdle(false);
-        MainGameCamera.ResetCenter();
+        MainGameCamera.ResetCenter(false);
 
 		if (mCreatureType != GameManager.eCreatureType.None)
 			MainMenuObject.SetMenuCreature(mCreatureType, mCreatureElement, mCreaturePosition, mCreatureScale);
@@ -374,8 +374,8 @@ public class ChamberObject : MonoBehaviour
 			{
 				Transform image_root = selected_group.FindChild("Image");
 				Image image_component = image_root.GetComponent<Image>();
-				Sprite new_sprite = Resources.Load<Sprite>(mSelectedSpell.mIconName);
-				image_component.sprite = new_sprite;
+				Sprite icon_sprite = Resources.Load<Sprite>(mSelectedSpell.mIconName);
+				image_component.sprite = icon_sprite;
 			}
 
 			eAcquireSpellStatus status = GetSpellIndexStatus(spell_index);
@@ -808,10 +808,10 @@ public class ChamberObject : MonoBehaviour
 							mAvatarDemoSpell = GetSelectedSpellStats(UnityEngine.Random.Range(0, 3));
 					}
 
-					// Element spells below level 3 use the normal charge animation and stronger
-					// ones use the max charge. Crystal spells always use the power-up animation.
+					// Element spells use the charge animation at every level (SpellCharge is the only
+					// one). Crystal spells always use the power-up animation.
 					MainGameCamera.eAvatarAnim anim = (ImperiumObject.mChamberElementType != GameManager.eElementType.Consumable0) ?
-														((mAvatarDemoSpell.mSpellLevel < 3) ? MainGameCamera.eAvatarAnim.SpellCharge : MainGameCamera.eAvatarAnim.SpellChargeMax) :
+														((mAvatarDemoSpell.mSpellLevel < 3) ? MainGameCamera.eAvatarAnim.SpellCharge : MainGameCamera.eAvatarAnim.SpellCharge) :
                                                         ((mAvatarDemoSpell.mSpellType == ProjectileManager.eProjectileType.Haste || mAvatarDemoSpell.mSpellType == ProjectileManager.eProjectileType.LastStand) ? MainGameCamera.eAvatarAnim.SpellPowerUp : MainGameCamera.eAvatarAnim.SpellPowerUp);
 					MainGameCamera.AvatarRequestAnim(anim);
 					mAvatarState = eAvatarState.CastSpell;

@@ -78,9 +78,9 @@ public class ConquestRoomObject:MonoBehaviour
     {
         GameManager.eCreatureType type = GameManager.eCreatureType.None;
 
-        // Walks every enum value below Total, so the scan finds only values that lie in
-        // None..Total.
-        for (GameManager.eCreatureType t=GameManager.eCreatureType.None;t<GameManager.eCreatureType.Total;++t)
+        // Walks every enum value below Count, so the scan finds only values that lie in
+        // None..Count.
+        for (GameManager.eCreatureType t=GameManager.eCreatureType.None;t<GameManager.eCreatureType.Count;++t)
         {
             if (t.ToString().ToLower()==creature_type.ToString().ToLower())
             {
@@ -153,7 +153,7 @@ public class ConquestRoomObject:MonoBehaviour
     {
         int count = 1;
 
-        for (GameManager.eCreatureType type=GameManager.eCreatureType.None;type<GameManager.eCreatureType.Total;++type)
+        for (GameManager.eCreatureType type=GameManager.eCreatureType.None;type<GameManager.eCreatureType.Count;++type)
         {
             if (type == GameManager.eCreatureType.None)
             {
@@ -358,7 +358,7 @@ public class ConquestRoomObject:MonoBehaviour
 
         // Index 0 gives None and is skipped, so slots are numbered from 1 in step with
         // GetCreatureTypeByIndex.
-        for (int i=0;i<(int)GameManager.eCreatureType.Total;++i)
+        for (int i=0;i<(int)GameManager.eCreatureType.Count;++i)
         {
             GameManager.eCreatureType type = GetCreatureTypeByIndex(i);
 
@@ -428,8 +428,8 @@ public class ConquestRoomObject:MonoBehaviour
                 // The bar starts half full, so zero progress still shows 0.5.
                 slider.GetComponent<Slider>().value=0.5f+(0.5f*t);
 
-                CacheManager.eSpriteID sprite_id=(achievement<0 ?CacheManager.eSpriteID.Menu_Locked : achievement==0 ? CacheManager.eSpriteID.Conquest_Star_Bronze : achievement==1 ? CacheManager.eSpriteID.Conquest_Star_Silver :
-                    achievement==2 ? CacheManager.eSpriteID.Conquest_Star_Gold : CacheManager.eSpriteID.Conquest_Star_Champion);
+                CacheManager.eSpriteID sprite_id=(achievement<0 ?CacheManager.eSpriteID.Menu_Locked : achievement==0 ? CacheManager.eSpriteID.Menu_Stars0 : achievement==1 ? CacheManager.eSpriteID.Menu_Stars1 :
+                    achievement==2 ? CacheManager.eSpriteID.Menu_Stars2 : CacheManager.eSpriteID.Menu_Stars3);
 
                 image.GetComponent<Image>().sprite=CacheManager.GetSprite(sprite_id);
 
@@ -541,8 +541,8 @@ public class ConquestRoomObject:MonoBehaviour
 
         title.GetComponent<Text>().text=profile.mDisplayName;
 
-        CacheManager.eSpriteID sprite_id=(achievement<0 ?CacheManager.eSpriteID.Menu_Locked : achievement==0 ? CacheManager.eSpriteID.Conquest_Star_Bronze : achievement==1 ? CacheManager.eSpriteID.Conquest_Star_Silver :
-                                          achievement==2 ? CacheManager.eSpriteID.Conquest_Star_Gold : CacheManager.eSpriteID.Conquest_Star_Champion);
+        CacheManager.eSpriteID sprite_id=(achievement<0 ?CacheManager.eSpriteID.Menu_Locked : achievement==0 ? CacheManager.eSpriteID.Menu_Stars0 : achievement==1 ? CacheManager.eSpriteID.Menu_Stars1 :
+                                          achievement==2 ? CacheManager.eSpriteID.Menu_Stars2 : CacheManager.eSpriteID.Menu_Stars3);
         
         Transform image = content_transform.FindChild("Image");
 
@@ -661,11 +661,11 @@ public class ConquestRoomObject:MonoBehaviour
         {
             Vector3 move_dir=(camera.transform.position-contact_point).normalized;
 
-            // Picks one of three elements at random. Values 0-32 give Electric, 33-65 Fire, and
-            // 66-99 Earth.
+            // Picks one of three elements at random. Values 0-32 give Lightning, 33-65 Fire, and
+            // 66-99 Ice.
             int rand_num = UnityEngine.Random.Range(0,100);
 
-            GameManager.eElementType element_type=(rand_num<33 ? GameManager.eElementType.Electric : rand_num<66 ? GameManager.eElementType.Fire : GameManager.eElementType.Earth);
+            GameManager.eElementType element_type=(rand_num<33 ? GameManager.eElementType.Lightning : rand_num<66 ? GameManager.eElementType.Fire : GameManager.eElementType.Ice);
 
             GameManager.LoadPriorityCreature(type,element_type,true);
 

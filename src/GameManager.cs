@@ -1038,9 +1038,9 @@ public class GameManager
 			mFireChargingEffect = CreateChargingEffect(fire_type);
 			if (mFireChargingEffect != null)
 			{
-				AudioManager.eAudioID audio_id = (fire_type == eElementType.Lightning) ? AudioManager.eAudioID.HUD_SpellCharge_Lightning :
-												 (fire_type == eElementType.Fire) ? AudioManager.eAudioID.HUD_SpellCharge_Fire : 
-												 AudioManager.eAudioID.HUD_SpellCharge_Ice;
+				AudioManager.eAudioID audio_id = (fire_type == eElementType.Lightning) ? AudioManager.eAudioID.HUD_Charge_Lightning :
+												 (fire_type == eElementType.Fire) ? AudioManager.eAudioID.HUD_Charge_Fire : 
+												 AudioManager.eAudioID.HUD_Charge_Ice;
 				mFireChargeAudioRequestID = AudioManager.PlayEffect(audio_id, 1.0f, true, true);
 			}
 		}
@@ -1345,7 +1345,7 @@ public class GameManager
 				if (scale > 0.0f)
 				{
 					float	dot_damage = damage * scale / 3.0f;
-					BuffManager.AddBuff(target, BuffManager.eBuffType.DoT, projectile.mElementType, dot_damage, 3, 1.0f, false);
+					BuffManager.AddBuff(target, BuffManager.eBuffType.DoT, projectile.mElementType, dot_damage, 3, 1.0f, false, false, false);
 				}
 			}
 		}
@@ -1894,10 +1894,10 @@ public class GameManager
 	{
 		Instance.mLevelStartAnim = MainGameCamera.eAvatarAnim.None;
 		Instance.mLevelCountdownTimer = level_start_time;
-		// Only animations at or after SequenceBegin can be matched. A match extends the countdown
+		// Only animations at or after Looking can be matched. A match extends the countdown
 		// by the animation's duration. An unknown name leaves the anim at None with the base
 		// countdown.
-		for (int i = (int)MainGameCamera.eAvatarAnim.SequenceBegin; i < (int)MainGameCamera.eAvatarAnim.Count; ++i)
+		for (int i = (int)MainGameCamera.eAvatarAnim.Looking; i < (int)MainGameCamera.eAvatarAnim.Count; ++i)
 		{
 			if (anim_name == ((MainGameCamera.eAvatarAnim)i).ToString())
 			{

@@ -58,15 +58,15 @@ public class GameObjectAllosaurusBoss : GameObjectAllosaurus
 		
  		// Each wave must be added before its details are set and it is activated, because the
  		// later calls look it up by this name.
- 		SpawnWaveManager.AddSpawnWave("spawn_wave_ice", creature, "Ice", "CampaignSpawns", 2, 0, 100);
+ 		SpawnWaveManager.AddSpawnWave("spawn_wave_ice", creature, "Ice", "CampaignSpawns", 2, 0, 100, string.Empty);
  		SpawnWaveManager.SetSpawnWaveDetails("spawn_wave_ice", 0.35f, 0.5f, 1.0f, 0.3f, false, true);
 		SpawnWaveManager.ActivateSpawnWave("spawn_wave_ice", false);
 
-	 	SpawnWaveManager.AddSpawnWave("spawn_wave_lightning", creature, "Lightning", "CampaignSpawns", 2, 0, 100);
+	 	SpawnWaveManager.AddSpawnWave("spawn_wave_lightning", creature, "Lightning", "CampaignSpawns", 2, 0, 100, string.Empty);
 	 	SpawnWaveManager.SetSpawnWaveDetails("spawn_wave_lightning", 0.35f, 0.5f, 1.0f, 0.3f, false, true);
 		SpawnWaveManager.ActivateSpawnWave("spawn_wave_lightning", false);
 
-	 	SpawnWaveManager.AddSpawnWave("spawn_wave_fire", creature, "Fire", "CampaignSpawns", 2, 0, 100);
+	 	SpawnWaveManager.AddSpawnWave("spawn_wave_fire", creature, "Fire", "CampaignSpawns", 2, 0, 100, string.Empty);
 	 	SpawnWaveManager.SetSpawnWaveDetails("spawn_wave_fire", 0.35f, 0.5f, 1.0f, 0.3f, false, true);
 		SpawnWaveManager.ActivateSpawnWave("spawn_wave_fire", false);
 	}

@@ -187,7 +187,7 @@ public class GameObjectBear : GameObjectCreature
 	{
 		// Briefing-room display and death skip the stance logic entirely and use the generic
 		// creature update.
-		if (mBriefingRoomState != BriefingRoomState.None || IsDead)
+		if (mBriefingRoomState != BriefingRoomObject.eCreatureState.None || IsDead)
 		{
 			base.FixedUpdate();
 		}

@@ -147,7 +147,7 @@ public class GameObjectBird : GameObjectCreature
 	public override void FixedUpdate()
 	{
 		// on ground
-		if (mBriefingRoomState != BriefingRoomState.None)
+		if (mBriefingRoomState != BriefingRoomObject.eCreatureState.None)
 		{
 			base.FixedUpdate();
 			return;

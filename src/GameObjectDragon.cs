@@ -181,7 +181,7 @@ public class GameObjectDragon : GameObjectBird
 
     public override void FixedUpdate()
     {
-        if (mBriefingRoomState != eBriefingRoomState.None || IsDead)
+        if (mBriefingRoomState != BriefingRoomObject.eCreatureState.None || IsDead)
         {
             base.FixedUpdate();
             return;
@@ -701,7 +701,7 @@ public class GameObjectDragon : GameObjectBird
         Vector3 pos = (candidates.Count > 0) ? candidates[Random.Range(0, candidates.Count)] : bat_spawns[Random.Range(0, bat_spawns.Count)];
 
         // Move creation from air to ground
-        SceneObject new_bat = ProjectileManager.CreateBlackMeteorSpawn(GameManager.eCreatureType.VampireBat, GameManager.eElementType.None, pos, spawn_height: 6f, drop_speed: 0.5f);
+        SceneObject new_bat = ProjectileManager.CreateBlackMeteorSpawn(GameManager.eCreatureType.VampireBat, GameManager.eElementType.None, pos, 6f, 1f, 100f, mCampaignScale, null);
 
         // Spawn into game
         GameManager.Instance.AddNewSceneObject(new_bat);

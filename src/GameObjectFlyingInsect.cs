@@ -200,7 +200,7 @@ public class GameObjectFlyingInsect : GameObjectCreature
 		// sine keeps going.
 		float distance_scale = 1.0f - (distance_to_avatar / mInitialFlightDistance);
 		
-		if ( mBriefingRoomState == BriefingRoomState.Awake )
+		if ( mBriefingRoomState == BriefingRoomObject.eCreatureState.None )
 		{
 			float bug_scale = MainGameCamera.AvatarGetScale() * 0.35f;
 

@@ -292,7 +292,7 @@ public class GameObjectGargoyle : GameObjectBird
   public override void FixedUpdate()
   {
     // Outside running play, or once dead, only the base behaviour runs.
-    if( mBriefingRoomState != GameManager.eBriefingRoomState.Running ||
+    if( mBriefingRoomState != BriefingRoomObject.eCreatureState.None ||
         mState == eBirdState.Dead ||
         Health <= 0.0f )
     {

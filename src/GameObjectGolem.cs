@@ -267,7 +267,7 @@ public class GameObjectGolem : GameObjectCreature
     public override void FixedUpdate()
     {
         // Transition to active state to act like a normal Death Golem.
-        if(mBriefingRoomState != GameObjectCreature.eBriefingRoomState.None && mState != eGolemState.Active)
+        if(mBriefingRoomState != BriefingRoomObject.eCreatureState.None && mState != eGolemState.Active)
         {
             mActiveOwner.transform.position = mOwner.transform.position;
             mActiveOwner.transform.rotation = mOwner.transform.rotation;

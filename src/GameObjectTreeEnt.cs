@@ -149,11 +149,11 @@ public class GameObjectTreeEnt : GameObjectCreature
 		mOnCameraTime += Time.deltaTime;
 	}
 	/// <summary>
-	/// While the briefing reveal is on, the hide cycle is skipped and only base behaviour runs.
+	/// In the briefing room (any state but None), the hide cycle is skipped and only base behaviour runs.
 	/// </summary>
 	public override void FixedUpdate()
 	{
-		if (mBriefingRoomState != GameManager.eBriefingRoomRevealState.Off)
+		if (mBriefingRoomState != BriefingRoomObject.eCreatureState.None)
 		{
 			base.FixedUpdate();
 			return;

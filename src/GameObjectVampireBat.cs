@@ -320,7 +320,7 @@ public class GameObjectVampireBat : GameObjectBird
     /// </summary>
     public override void FixedUpdate()
     {
-        if (mBriefingRoomState != BriefingRoomState.None || 
+        if (mBriefingRoomState != BriefingRoomObject.eCreatureState.None || 
             mState == eBirdState.Dead ||
             Health <= 0.0f)
         {

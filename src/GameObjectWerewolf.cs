@@ -203,7 +203,7 @@ public class GameObjectWerewolf : GameObjectCreature
     public override void FixedUpdate()
     {
         // if in briefing room or dead, or in extreme corner case (saved game flag makes no werewolf spawn)
-        if ((mBriefingRoomState != BRIEFING_ROOM_NORMAL) || IsDead || (mFirePitObject == null))
+        if ((mBriefingRoomState != BriefingRoomObject.eCreatureState.None) || IsDead || (mFirePitObject == null))
         {
             base.FixedUpdate();
             return;

@@ -508,8 +508,8 @@ public class InputManager
         /// </summary>
         /// <param name="min_dist">Min dist for a swipe.</param>
         /// <param name="max_dist">Max distance for a swipe.</param>
-        /// <param name="angle">Angle.</param>
-        public void AddSwipe(float min_dist, float max_dist, float angle)
+        /// <param name="angle">Angle; left out or negative, any angle.</param>
+        public void AddSwipe(float min_dist, float max_dist, float angle = -1)
         {
             mGestureList.Add(new GestureEvent(eGestureType.eSwipe, kGestureSwipeMinTime, kGestureSwipeMaxTime, min_dist, max_dist, angle));
             mIndex = 0;

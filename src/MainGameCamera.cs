@@ -675,7 +675,7 @@ public class MainGameCamera : MonoBehaviour
     {
         int             level = spell_stats.mSpellLevel;
         bool            is_offensive_spell = spell_stats.mSpellType > ProjectileManager.eProjectileType.None && 
-                                             spell_stats.mSpellType <= ProjectileManager.eProjectileType.Lightning;
+                                             spell_stats.mSpellType <= ProjectileManager.eProjectileType.FireMeteor;
 
         // An offensive spell completes only after a charge was begun. Support spells may play
         // without one.

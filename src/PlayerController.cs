@@ -62,6 +62,30 @@ public class PlayerController
         return value;
     }
 
+    /// <summary>
+    /// The name of the gesture sequence in progress past its first swipe, judged as
+    /// InputManager.UpdateGestureSequences does, and its input position. With none, an empty
+    /// string (never null, since the caller uses it as a dictionary key) and Vector3.zero.
+    /// </summary>
+    public string GetSequenceInProgress( out Vector3 screen_pos )
+    {
+        foreach ( InputManager.GestureSequence s in InputManager.gGestureSequenceList.Values )
+        {
+            if ( s.mDisabled || s.mIndex <= 1 ) continue;
+
+            float swipe_angle = -1;
+            int first_swipe_index = s.GetFirstSwipeAngle( ref swipe_angle );
+            if ( first_swipe_index >= 1 && s.mIndex > first_swipe_index )
+            {
+                screen_pos = s.GetInputPosition();
+                return s.mName;
+            }
+        }
+
+        screen_pos = Vector3.zero;
+        return string.Empty;
+    }
+
     void Start()
     {
     }

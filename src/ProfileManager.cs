@@ -881,9 +881,9 @@ public class ProfileManager
       mRealmUnlocked = 0;
       mCurrentRealm = 0;
 
-      // One ElementProfile is made for each element from Coration up to Count, which relies on
-      // Coration being the first element.
-      for (GameManager.eElementType type = GameManager.eElementType.Coration; type < GameManager.eElementType.Count; type++)
+      // One ElementProfile is made for each element from Ice up to Count, which relies on
+      // Ice being the first element.
+      for (GameManager.eElementType type = GameManager.eElementType.Ice; type < GameManager.eElementType.Count; type++)
       {
         ElementProfile profile = new ElementProfile(type);
         mElementList.Add(type, profile);

@@ -1,9 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using CreativeSpore.SuperTilemapEditor;
-using Prime31;
 
 
 public class WelcomeToolTip : ToolTipDemo

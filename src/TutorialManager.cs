@@ -119,7 +119,7 @@ public class SequenceDemo
 			// several matched, the last one would win.
 			if(mProjectile.mProjectileType == ProjectileManager.eProjectileType.Haste)			{ element = GameManager.eElementType.Lightning; }
 			if(mProjectile.mProjectileType == ProjectileManager.eProjectileType.Projection)		{ element = GameManager.eElementType.Ice; }
-			if(mProjectile.mProjectileType == ProjectileManager.eProjectileType.LastStand)		{ element = GameManager.eElementType.Frost; }
+			if(mProjectile.mProjectileType == ProjectileManager.eProjectileType.LastStand)		{ element = GameManager.eElementType.Ice; }
 
 			mScreenEffect = GameManager.CreateChargingEffect(element);
 

@@ -708,6 +708,7 @@ public class UIManager : MonoBehaviour
             return;
         }
         AudioManager.PlayEffect(AudioManager.eAudioID.FE_Screen_Change, 1.0f, false, true);
+        LevelManager.LoadLevel("fe_credits");
     }
 
     public void OptionsSliderMusicVolume()
