@@ -37,16 +37,23 @@ public class GameHost
     mEvents.Sort((a, b) => Num(a[0]).CompareTo(Num(b[0])));
   }
 
+  /// <summary>Fires one event now (an events-file line without its time), then runs the given seconds.</summary>
+  public void Do(string line, float seconds = 0.5f)
+  {
+    AddEvents(new[] { Time.realtimeSinceStartup.ToString(CultureInfo.InvariantCulture) + " " + line });
+    Run(seconds);
+  }
+  public void Run(float seconds) { RunUntil(Time.realtimeSinceStartup + seconds); }
+
   /// <summary>Runs the player loop until the game clock reaches the given seconds, firing the events that fall due.</summary>
   public void RunUntil(float seconds)
   {
     while (Time.realtimeSinceStartup < seconds - 1e-4f)
     {
-      while (mMouseMoves.Count > 0 && mEvents.Count == 0 || mMouseMoves.Count > 0)
+      if (mMouseMoves.Count > 0)
       {
         Vector3 m = mMouseMoves.Dequeue();
         Input.SimulateMouse(new Vector3(m.x, m.y, 0), m.z > 0);
-        break;
       }
       while (mKeysUp.Count > 0 && !Input.GetKeyDown(mKeysUp.Peek())) Input.SimulateKey(mKeysUp.Dequeue(), false);
       while (mEvents.Count > 0 && Num(mEvents[0][0]) <= Time.realtimeSinceStartup + 1e-4f && mMouseMoves.Count == 0)
@@ -106,7 +113,7 @@ public class GameHost
   static Vector2 Pixel(string x, string y) { return new Vector2(Num(x) * Screen.width, Num(y) * Screen.height); }
   static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-  void Print(string line)
+  public void Print(string line)
   {
     mOutput.Add(line);
     Console.WriteLine(line);
@@ -115,7 +122,7 @@ public class GameHost
   /// <summary>The state line, read from the game's public statics.</summary>
   public static string StateLine()
   {
-    ProfileManager.PlayerProfile profile = ProfileManager.mInitialized ? ProfileManager.GetCurrentProfile() : null;
+    ProfileManager.PlayerProfile profile = ProfileManager.GetCurrentProfile();
     GameManager game = GameManager.Instance;
     object health = game == null ? null : typeof(GameManager).GetField("mPlayerHealth", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
     string dialog = "";

@@ -17,6 +17,8 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
+        // a prefab line may give the text the scene had: Text(0)
+        internal override void InitFromPrefab(string args) { text = args; }
     }
 
     public class Image : Graphic
