@@ -12,6 +12,9 @@ public static class Game
     }
     System.Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
     Debug.mEcho = false;
+    // a new run of the program: the profile is read again from the prefs file
+    ProfileManager.mInitialized = false;
+    typeof(ProfileManager).GetField("mCurrentProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     GameHost host = new GameHost();
     host.Run(1.0f);
     return host;
