@@ -1475,7 +1475,7 @@ public class CampaignManager
 		float realm_level = (ice_frac * (ice_unlock_xp_pool / total_pool)) + (lightning_frac * (lightning_unlock_xp_pool /total_pool)) + (fire_frac * (fire_unlock_xp_pool / total_pool));
 
 		//include mission count to prevent leaks in mastery
-		int min_mission_count = realm == LevelManager.eRealm.Lava ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
+		int min_mission_count = realm + 1 == LevelManager.eRealm.Lava ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
 		float mission_count = ProfileManager.GetRealmMissionCount(realm);
 		// Float division: 10 of 25 missions gives 0.4, capped at 1.
 		float mission_frac = Mathf.Min(1, mission_count / min_mission_count);

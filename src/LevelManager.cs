@@ -110,12 +110,20 @@ public class LevelManager
 		ClearLevelRecords();
 		GameManager.Initialize();
 		CampaignManager.Initialize();
+		// the tooltip creature and the spell demos belong to the level left (both Initializes say
+		// they are called again for that): no tutorial runs on into the next level
+		ToolTipManager.Initialize();
+		TutorialManager.Initialize();
 
 		// The script is processed here, so the room opens on what it sets up (portal, creatures,
 		// camera). Nothing pauses scripts, so this runs it all; GameManager.FixedUpdate would
 		// carry on with anything left.
 		ScriptInterface.ExecScript(level_name);
 		ScriptInterface.ProcessScript();
+
+		// The prefabs the script queued (LoadPriorityCreature) load with the level, as a scene
+		// load would, so the room finds them (the chamber's creature).
+		while (CacheManager.LoadNextPrefab() > 0) { }
 
 		OpenRoom(level_name);
 	}
@@ -237,6 +245,20 @@ public class LevelManager
 	{
 		mFEObject = new GameObject("FEObject");
 		return mFEObject;
+	}
+
+	/// <summary>
+	/// The play area's ground, which a play level's scene held: what GameManager.GetGroundPosition
+	/// finds under the creatures, the avatar and the falling birds (flying insects hover a set height
+	/// above it). A flat box 200 units across whose top is at the given height; the level load
+	/// removes it.
+	/// </summary>
+	[ScriptFunction("PlayAreaGround")]
+	public static void PlayAreaGround(float height)
+	{
+		GameObject ground = new GameObject("Ground");
+		ground.transform.position = new Vector3(0.0f, height - 0.5f, 0.0f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(200.0f, 1.0f, 200.0f);
 	}
 
 	static void ClearLevelRecords()

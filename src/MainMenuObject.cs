@@ -164,8 +164,8 @@ public class MainMenuObject : MonoBehaviour
            // becomes 0.12 + 0.25*0.88 = 0.34.
            player_slider.value = 0.12f + percent * 0.88f;
 
-           // The realm bar is hidden in Lava and while the welcome tooltip covers the menu.
-           if (mCurrentRealm != LevelManager.eRealm.Lava && !show_tooltip)
+           // The realm bar is hidden from Lava on and while the welcome tooltip covers the menu.
+           if (mCurrentRealm < LevelManager.eRealm.Lava && !show_tooltip)
            {
                Transform  realm_slider_transform = mainmenu_content.transform.FindChild ("RealmLevelGroup");
                realm_slider_transform.gameObject.SetActive (true);

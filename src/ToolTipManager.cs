@@ -201,7 +201,7 @@ public class ToolTipManager
 
 			//===================================================================================
 
-            WelcomeEndToolTip welcome_end_message = new WelcomeEndToolTip(eToolTipIndex.CooldownFire, "Tutorial Complete",
+            WelcomeEndToolTip welcome_end_message = new WelcomeEndToolTip(eToolTipIndex.WelcomeEnd, "Tutorial Complete",
                                                          "You know enough now to begin your campaign against the creatures unleashed!",
                                                          dem_margin, 0.65f, 45.0f, eToolTipIndex.Count);
             // WelcomeEnd passes Count, so the first-play tutorial chain ends here.

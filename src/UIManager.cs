@@ -836,10 +836,10 @@ public class UIManager : MonoBehaviour
         Transform v_check_high = (v_ui_mgr != null) ? v_ui_mgr.transform.FindChild("OptionsMenuGroup/OptionsContent/GraphicsLevel/High/Checkmark") : null;
         Transform v_check_medium = (v_ui_mgr != null) ? v_ui_mgr.transform.FindChild("OptionsMenuGroup/OptionsContent/GraphicsLevel/Med/Checkmark") : null;
         Transform v_check_low = (v_ui_mgr != null) ? v_ui_mgr.transform.FindChild("OptionsMenuGroup/OptionsContent/GraphicsLevel/Low/Checkmark") : null;
-        v_check_high.gameObject.SetActive(graphics_level == 1);
-        // Both 0 and 2 mark Medium. 1 marks High and 3 marks Low. Any other value clears all three
-        // checkmarks.
-        v_check_medium.gameObject.SetActive(graphics_level == 0 || graphics_level == 2);
+        v_check_high.gameObject.SetActive(graphics_level == 0 || graphics_level == 1);
+        // 0 (Default) and 1 mark High, as OptionsMenuObject.Initialize shows them. 2 marks Medium and
+        // 3 marks Low. Any other value clears all three checkmarks.
+        v_check_medium.gameObject.SetActive(graphics_level == 2);
         v_check_low.gameObject.SetActive(graphics_level == 3);
 
         OptionsMenuObject.NotifySetGraphicsLevel(graphics_level, false);

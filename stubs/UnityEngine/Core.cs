@@ -532,8 +532,19 @@ namespace UnityEngine
   {
     public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
     public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-    public Vector2 anchoredPosition = Vector2.zero;
+    // Anchors at the parent's centre (the default): the anchored position is the local position's x, y.
+    public Vector2 anchoredPosition
+    {
+      get { return new Vector2(mLocalPosition.x, mLocalPosition.y); }
+      set { mLocalPosition.x = value.x; mLocalPosition.y = value.y; }
+    }
     public Vector2 sizeDelta = new Vector2(100, 100);
+    // A prefab line "RectTransform(w, h)" gives the size.
+    internal override void InitFromPrefab(string args)
+    {
+      string[] wh = args.Split(',');
+      sizeDelta = new Vector2(float.Parse(wh[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(wh[1], System.Globalization.CultureInfo.InvariantCulture));
+    }
     public Vector2 pivot = new Vector2(0.5f, 0.5f);
     internal void CopyRect(RectTransform r)
     {
@@ -801,7 +812,9 @@ namespace UnityEngine
     }
     internal static void Reset()
     {
-      mDeltaTime = 0; unscaledDeltaTime = 0; time = 0; realtimeSinceStartup = 0; frameCount = 0;
+      // time is not set back: a new run in the same process keeps the game's statics, and the times
+      // they hold (gesture sequence states, the cast timestamp) must not lie in the new run's future.
+      mDeltaTime = 0; unscaledDeltaTime = 0; realtimeSinceStartup = 0; frameCount = 0;
       timeScale = 1.0f; fixedDeltaTime = 0.02f;
     }
   }
@@ -984,7 +997,7 @@ namespace UnityEngine
         }
         foreach (KeyValuePair<string, string> comp in list)
         {
-          if (comp.Key == "RectTransform" || comp.Key == "Transform") continue;
+          if (comp.Key == "RectTransform" || comp.Key == "Transform") { if (comp.Value != null) go.mTransform.InitFromPrefab(comp.Value); continue; }
           if (comp.Key == "inactive") { go.mActiveSelf = false; continue; }
           Type t = FindType(comp.Key);
           if (t == null) throw new InvalidDataException(file + ": no component type " + comp.Key);

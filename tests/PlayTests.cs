@@ -1,0 +1,174 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Playing a mission: waves and creatures, level end and rewards (issue 9, jobs 1 and 5).</summary>
+[Collection("game")]
+public class PlayTests
+{
+  /// <summary>A new player with these spells, past the first tips, who chose a mission on the main menu and began it.</summary>
+  static GameHost Begin(string name, string mission, params ProjectileManager.eProjectileType[] spells)
+  {
+    GameHost host = Game.LogIn(name);
+    host.Do("click ButtonToolTipClicked");
+    host.Do("click ButtonTutorialExit");
+    foreach (ProjectileManager.eProjectileType spell in spells)
+    {
+      ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[spell], 0, 0);
+    }
+    System.Console.WriteLine("DBG0 " + GameHost.StateLine() + " tip=" + ToolTipManager.mCurrentToolTip?.mTitle + " modal=" + ChamberObject.ModalDialogActive());
+    host.Do("click " + mission);
+    CloseTips(host);
+    host.Do("click ButtonBriefingRoomBegin");
+    return host;
+  }
+
+  /// <summary>Closes the tips a room opens with (they hold its buttons until read).</summary>
+  static void CloseTips(GameHost host)
+  {
+    for (int i = 0; i < 5 && ToolTipManager.mCurrentToolTip != null; i++) host.Do("click ButtonToolTipClicked");
+  }
+
+  static GameHost BeginFirstMission(string name)
+  {
+    return Begin(name, "ButtomMainMenuCampaign", ProjectileManager.eProjectileType.Snowball);
+  }
+
+  /// <summary>Runs until a creature of the waves is alive (they come after the first seconds of play).</summary>
+  static GameObjectCreature NextCreature(GameHost host)
+  {
+    for (int i = 0; i < 120; i++)
+    {
+      GameObjectCreature creature = GameManager.Instance.mTargetList.OfType<GameObjectCreature>().FirstOrDefault(c => !c.IsDead);
+      if (creature != null)
+      {
+        return creature;
+      }
+      host.Run(0.5f);
+    }
+    return null;
+  }
+
+  /// <summary>Kills the next creature by the game's own damage path, with the element that counters it.</summary>
+  static void KillNext(GameHost host)
+  {
+    GameObjectCreature creature = NextCreature(host);
+    GameManager.ApplyDamage(GameManager.GetCounterElementType(creature.mElementType), creature, creature.Health, false);
+    host.Run(0.1f);
+  }
+
+  static float PlayerHealth { get { return (float)typeof(GameManager).GetField("mPlayerHealth", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.Instance); } }
+
+  static string ResultsText(string path)
+  {
+    return GameObject.Find("MissionBriefGroup").transform.Find("MissionContent/" + path).GetComponent<UnityEngine.UI.Text>().text;
+  }
+
+  [Fact]
+  public void TheBegunMissionSpawnsItsCreaturesWhichWalkInAndHurtThePlayer()
+  {
+    GameHost host = BeginFirstMission("Walker");
+    Assert.Equal("campaign_init", Application.loadedLevelName);
+    Assert.Null(LevelManager.GetFEObject());
+    Assert.NotNull(MainGameCamera.GetAvatar());          // the level load removed it; the script made it again
+    Assert.True(SpawnWaveManager.HasActiveSpawnWave());
+
+    GameObjectCreature spider = NextCreature(host);
+    Assert.IsType<GameObjectSpider>(spider);
+    Assert.Equal(GameManager.eElementType.Fire, spider.mElementType);   // the element Ice spells counter
+    float distance = (spider.mPosition - MainGameCamera.AvatarGetPosition()).magnitude;
+    Assert.InRange(distance, 15.0f, 30.0f);              // it came in at a CampaignSpawns point
+
+    // a hit makes it attack (GameObjectCreature.OnDamage: revenge)
+    GameManager.ApplyDamage(GameManager.eElementType.Ice, spider, 1.0f, false);
+    for (int i = 0; i < 120 && PlayerHealth >= 100.0f; i++) host.Run(0.5f);
+    Assert.InRange(PlayerHealth, 1.0f, 99.9f);
+    Assert.True((spider.mPosition - MainGameCamera.AvatarGetPosition()).magnitude < 4.0f);
+    Assert.True(spider.IsPlayingAnimAttack || spider.IsPlayingAnimJump || spider.IsPlayingAnimTaunt || spider.IsPlayingAnimIdle);
+  }
+
+  [Fact]
+  public void TheKillLimitEndsTheMissionAndTheResultsPayTheReward()
+  {
+    GameHost host = BeginFirstMission("Winner");
+    CampaignManager.CampaignProfile mission = MainMenuObject.mCurrentCampaignProfile;
+    System.Console.WriteLine("DBG " + GameHost.StateLine() + " tip=" + ToolTipManager.mCurrentToolTip?.mTitle + " modal=" + ChamberObject.ModalDialogActive() + " " + mission.mMissionType);
+    Assert.Equal(2, mission.mKillLimit);
+    int etherium = ProfileManager.GetCurrency();
+
+    KillNext(host);
+    KillNext(host);
+    host.Run(1.0f);
+    Assert.Equal("campaign_init", Application.loadedLevelName);   // results after two seconds
+    host.Run(1.5f);
+
+    Assert.Equal("fe_results", Application.loadedLevelName);
+    Assert.True(MainMenuObject.mResultsSuccess);
+    Assert.StartsWith("Targets killed: 2", ResultsText("Panel/ScrollView/Details/Description/Description"));
+    Assert.Equal(etherium + mission.mRewardEtherium, ProfileManager.GetCurrency());
+    Assert.Equal(2 * mission.mCampaignScale, ProfileManager.GetCurrentProfile().mPlayerXP, 3);
+    Assert.True(ProfileManager.GetElementProfile(GameManager.eElementType.Ice).mElementXP > 0.0f);
+    Assert.Equal(2, ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Spider));
+    Assert.Equal(1, ProfileManager.GetCurrentProfile().GetLastMission(GameManager.eCreatureType.Spider));
+  }
+
+  [Theory]
+  [InlineData(true)]
+  [InlineData(false)]
+  public void DeathOrTheTimeLimitFailsTheMissionAndPaysNothing(bool death)
+  {
+    GameHost host = BeginFirstMission(death ? "Fallen" : "Late");
+    int etherium = ProfileManager.GetCurrency();
+    KillNext(host);
+    if (death)
+    {
+      GameManager.Instance.NotifyPlayerDamage(new GameManager.CDamageEvent(null, 0.0f, 1000.0f));
+    }
+    else
+    {
+      SpawnWaveManager.TimeLimit(0.5f);
+    }
+    host.Run(3.0f);
+
+    Assert.Equal("fe_results", Application.loadedLevelName);
+    Assert.False(MainMenuObject.mResultsSuccess);
+    Assert.StartsWith("Targets killed: 1", ResultsText("Panel/ScrollView/Details/Description/Description"));
+    Assert.Equal(etherium, ProfileManager.GetCurrency());
+    Assert.Equal(0.0f, ProfileManager.GetCurrentProfile().mPlayerXP);
+    Assert.Equal(0.0f, ProfileManager.GetElementProfile(GameManager.eElementType.Ice).mElementXP);
+    Assert.Equal(0, ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Spider));
+    Assert.Equal(0, ProfileManager.GetCurrentProfile().GetLastMission(GameManager.eCreatureType.Spider));
+  }
+
+  [Fact]
+  public void DeathOnASurvivalLevelIsASuccessPaidPerKill()
+  {
+    // survival opens once Lightning is learned and every learned element is past mastery 1.3
+    GameHost host = Game.LogIn("Survivor");
+    host.Do("click ButtonToolTipClicked");
+    host.Do("click ButtonTutorialExit");
+    ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.Snowball], 0, 0);
+    ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.LightningArc], 0, 0);
+    ProfileManager.AddElementXP(GameManager.eElementType.Ice, 2.0f);
+    ProfileManager.AddElementXP(GameManager.eElementType.Lightning, 2.0f);
+    host.Do("click ButtomMainMenuSurvival");
+    CloseTips(host);
+    host.Do("click ButtonBriefingRoomBegin");
+    Assert.True(SpawnWaveManager.IsSurvivalLevel);
+    CampaignManager.CampaignProfile mission = MainMenuObject.mCurrentCampaignProfile;
+    int etherium = ProfileManager.GetCurrency();
+
+    KillNext(host);
+    KillNext(host);
+    int reward = (int)(mission.mRewardEtherium * LevelManager.CalculateScaledKillCount());
+    GameManager.Instance.NotifyPlayerDamage(new GameManager.CDamageEvent(null, 0.0f, 1000.0f));
+    host.Run(3.0f);
+
+    Assert.Equal("fe_results", Application.loadedLevelName);
+    Assert.True(MainMenuObject.mResultsSuccess);
+    Assert.True(reward >= mission.mRewardEtherium * 2);   // later spawns are stronger and count for more
+    Assert.Equal(etherium + reward, ProfileManager.GetCurrency());
+    Assert.Equal(2, ProfileManager.PlayerProfile.GetSurvivalScore(mission.mCreatureType));
+  }
+}
