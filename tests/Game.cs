@@ -14,6 +14,9 @@ public static class Game
     Debug.mEcho = false;
     // a new run of the program: the profile is read again from the prefs file
     ProfileManager.mInitialized = false;
+    ToolTipManager.mToolTipList = null;
+    ToolTipManager.mCurrentToolTip = null;
+    GameManager.mAnnouncementQueue.Clear();
     typeof(ProfileManager).GetField("mCurrentProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     GameHost host = new GameHost();
     host.Run(1.0f);

@@ -17,7 +17,6 @@ public class PlayTests
     {
       ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[spell], 0, 0);
     }
-    System.Console.WriteLine("DBG0 " + GameHost.StateLine() + " tip=" + ToolTipManager.mCurrentToolTip?.mTitle + " modal=" + ChamberObject.ModalDialogActive());
     host.Do("click " + mission);
     CloseTips(host);
     host.Do("click ButtonBriefingRoomBegin");
@@ -93,7 +92,6 @@ public class PlayTests
   {
     GameHost host = BeginFirstMission("Winner");
     CampaignManager.CampaignProfile mission = MainMenuObject.mCurrentCampaignProfile;
-    System.Console.WriteLine("DBG " + GameHost.StateLine() + " tip=" + ToolTipManager.mCurrentToolTip?.mTitle + " modal=" + ChamberObject.ModalDialogActive() + " " + mission.mMissionType);
     Assert.Equal(2, mission.mKillLimit);
     int etherium = ProfileManager.GetCurrency();
 

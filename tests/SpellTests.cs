@@ -51,6 +51,7 @@ public class SpellTests
 
   static int Count(string type) { return GameManager.Instance.mSceneObjectList.Count(o => o.GetType().Name == type); }
   static float Focus { get { return GameManager.Instance.mPlayerFocus; } }
+  static int FailSounds { get { return AudioManager.mActiveAudioList.Values.Count(r => r.mAudioID == AudioManager.eAudioID.HUD_Spell_Fail); } }
 
   [Fact]
   public void ASwipedSnowballSpendsFocusHitsTheCreatureAndItsKillIsCounted()
@@ -119,12 +120,15 @@ public class SpellTests
   public void ACastIsRefusedWhileItsCooldownRunsOrFocusIsShort()
   {
     GameHost host = Play(Snowball);
+    int fail_sounds = FailSounds;
     host.Do("swipe 0.7 0.5 0.3 0.5", 0.4f);
     Assert.Equal(1, Count("GameObjectSnowball"));
+    Assert.Equal(fail_sounds, FailSounds);
     float focus = Focus;
     host.Do("swipe 0.7 0.5 0.3 0.5", 0.4f);                          // within the 1 s cooldown
     Assert.Equal(1, Count("GameObjectSnowball"));
     Assert.True(Focus > focus);                                      // nothing spent, only regained
+    Assert.Equal(fail_sounds + 1, FailSounds);                        // the refusal plays the fail sound
     host.Run(0.5f);
     GameManager.Instance.mPlayerFocus = 10.0f;                       // below the cost of 15.2
     host.Do("swipe 0.7 0.5 0.3 0.5", 0.4f);

@@ -62,6 +62,7 @@ public class TutorialTests
     Assert.False(TutorialManager.TutorialEnabled());
     Assert.Equal(0, ProfileManager.GetCurrency());        // no completion reported: no reward
     Assert.Equal(0, ProfileManager.GetCurrentProfile().GetLastMission(GameManager.eCreatureType.Spider));
+    while (ChamberObject.ModalDialogActive()) host.Do("click ButtonToolTipClicked");   // the chamber's tip: none left open
   }
 
   [Fact]
