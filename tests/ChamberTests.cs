@@ -148,9 +148,7 @@ public class ChamberTests
   /// <summary>A new player who leaves the welcome walkthrough and turns help tips off (as in Options): the main menu.</summary>
   internal static GameHost NewPlayer(string name)
   {
-    GameHost host = Game.LogIn(name);
-    host.Do("click ButtonToolTipClicked");
-    host.Do("click ButtonTutorialExit");
+    GameHost host = Game.NewPlayer(name);
     ProfileManager.PlayerProfile.SetToolTipsEnabled(false);
     return host;
   }

@@ -31,4 +31,19 @@ public static class Game
     host.Do("click TextFieldNewPlayerName", 1.0f);
     return host;
   }
+
+  /// <summary>A new player who leaves the welcome walkthrough at once: back in the realm menu, no tip showing.</summary>
+  public static GameHost NewPlayer(string name, string prefs = null)
+  {
+    GameHost host = LogIn(name, prefs);
+    host.Do("click ButtonToolTipClicked", 1.0f);  // the Welcome tip leads to welcome_level
+    host.Do("click ButtonTutorialExit", 1.0f);    // leaving the walkthrough returns to the realm
+    return host;
+  }
+
+  /// <summary>Closes the tips a room opens with (they hold its buttons until read).</summary>
+  public static void CloseTips(GameHost host)
+  {
+    for (int i = 0; i < 8 && ToolTipManager.mCurrentToolTip != null; i++) host.Do("click ButtonToolTipClicked");
+  }
 }

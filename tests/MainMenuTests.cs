@@ -7,41 +7,18 @@ using Xunit;
 [Collection("game")]
 public class MainMenuTests
 {
-  /// <summary>Logs a new player in. The tips' states are statics that a new process starts without (another test
-  /// may have left one showing, and a showing tip blocks the menu buttons), so they are built again.</summary>
-  static GameHost NewRun(string name)
-  {
-    ToolTipManager.mToolTipList = null;
-    ToolTipManager.mCurrentToolTip = null;
-    return Game.LogIn(name);
-  }
-
-  /// <summary>A new player who leaves the welcome walkthrough at once: back in the cave menu, no tip showing.</summary>
-  static GameHost NewPlayer(string name)
-  {
-    GameHost host = NewRun(name);
-    host.Do("click ButtonToolTipClicked", 1.0f);  // the Welcome tip leads to welcome_level
-    host.Do("click ButtonTutorialExit", 1.0f);    // leaving the walkthrough returns to the realm
-    return host;
-  }
-
-  static void CloseTips(GameHost host)
-  {
-    for (int i = 0; i < 8 && ToolTipManager.mCurrentToolTip != null; i++) host.Do("click ButtonToolTipClicked");
-  }
-
   /// <summary>A new player who buys the first spell (Snowball, 100 etherium) in the ice chamber, back in the cave menu.</summary>
   static GameHost NewPlayerWithSnowball(string name)
   {
-    GameHost host = NewPlayer(name);
+    GameHost host = Game.NewPlayer(name);
     host.Do("click ButtonLoadSpellForge");
-    CloseTips(host);
+    Game.CloseTips(host);
     host.Do("click ButtonSpellForgeSelectElement 1");
-    CloseTips(host);
+    Game.CloseTips(host);
     host.Do("click ButtonChamberSelectSpell 0");
     host.Do("click ButtonChamberSelectedSpellOnPress");
     host.Do("click ButtonChamberPurchaseEtherium");
-    CloseTips(host);
+    Game.CloseTips(host);
     host.Do("click ButtonLoadMainMenu", 1.0f);
     return host;
   }
@@ -52,7 +29,7 @@ public class MainMenuTests
   [Fact]
   public void EveryRealmMenuWorksOutItsMissionsAndRecordsTheFirstVisit()
   {
-    GameHost host = NewRun("Mira");
+    GameHost host = Game.LogIn("Mira");
     Assert.Equal("fe_main_menu_cave", Application.loadedLevelName);
     Assert.True(ToolTipManager.IsToolTipActive(ToolTipManager.eToolTipIndex.Welcome));
     Assert.False(Find("MainMenuGroup/MainMenuContent/ButtonCampaign").gameObject.activeSelf);
@@ -72,7 +49,7 @@ public class MainMenuTests
       if (realm == LevelManager.eRealm.Village)
       {
         Assert.Equal("New Realm!", ToolTipManager.mCurrentToolTip.mTitle);
-        CloseTips(host);
+        Game.CloseTips(host);
       }
     }
   }
@@ -80,7 +57,7 @@ public class MainMenuTests
   [Fact]
   public void TheRealmIsTakenFromTheMenuScriptName()
   {
-    GameHost host = NewPlayer("Rhea");
+    GameHost host = Game.NewPlayer("Rhea");
     Assert.Equal(LevelManager.eRealm.Snow, LevelManager.GetRealmFromScript("FE_Main_Menu_Snow"));
     Assert.Equal(LevelManager.eRealm.None, LevelManager.GetRealmFromScript("fe_briefing"));
     LevelManager.LoadLevel("fe_main_menu_plains");
@@ -93,7 +70,7 @@ public class MainMenuTests
   [Fact]
   public void ANewPlayersCampaignTrainsTheFirstSpellAndNoChallengeOrSurvivalIsOffered()
   {
-    NewPlayer("Nia");
+    Game.NewPlayer("Nia");
     Assert.Null(MainMenuObject.mNextChallengeCreature[LevelManager.eRealm.Cave]);
     Assert.Null(MainMenuObject.mNextSurvivalCreature[LevelManager.eRealm.Cave]);
     Assert.False(Find("MainMenuGroup/MainMenuContent/ButtonChallenge").gameObject.activeSelf);
@@ -147,13 +124,13 @@ public class MainMenuTests
     Assert.Equal("Mission Reward", TextAt("AnnouncementGroup/Announcement/Message0/ItemTitle"));
     host.Do("click ButtonAnnouncementClose");
     Assert.False(Find("AnnouncementGroup/Announcement").gameObject.activeSelf);
-    CloseTips(host);  // the Conquests tip of a player back from a first mission
+    Game.CloseTips(host);  // the Conquests tip of a player back from a first mission
   }
 
   [Fact]
   public void AnUnlockedRealmsPortalLeadsToItsMenuAndALockedOneBackToTheCave()
   {
-    GameHost host = NewPlayer("Pell");
+    GameHost host = Game.NewPlayer("Pell");
     Assert.Null(MainMenuObject.mWorldPortal);
     Assert.True(ScriptInterface.ExecCommand("OnRealmUnlockSuccess()"));
     host.Do("click ButtonLoadMainMenu");
@@ -164,7 +141,7 @@ public class MainMenuTests
     TapPortal(host);
     Assert.Equal("fe_main_menu_village", Application.loadedLevelName);
     Assert.Equal(LevelManager.eRealm.Village, MainMenuObject.mCurrentRealm);
-    CloseTips(host);  // New Realm!
+    Game.CloseTips(host);  // New Realm!
     TapPortal(host);  // the Coastline is still locked
     Assert.Equal("fe_main_menu_cave", Application.loadedLevelName);
   }

@@ -7,24 +7,9 @@ public class OptionsTests
 {
   const string kOptions = "OptionsMenuGroup/OptionsContent/";
 
-  /// <summary>
-  /// Logs in and leaves the welcome walkthrough by its exit button (twice: the walkthrough level's first tip
-  /// too), reaching a free main menu. Tips and announcements are statics: a new run starts without the ones
-  /// another test left, as a new process would.
-  /// </summary>
-  internal static GameHost Menu(string prefs = null)
-  {
-    ToolTipManager.mToolTipList = null;
-    ToolTipManager.mCurrentToolTip = null;
-    GameManager.mAnnouncementQueue.Clear();
-    GameHost host = Game.LogIn("Alice", prefs);
-    for (int i = 0; i < 3 && ChamberObject.ModalDialogActive(); i++) host.Do("click ButtonTutorialExit");
-    return host;
-  }
-
   static GameHost OpenOptions(string prefs = null)
   {
-    GameHost host = Menu(prefs);
+    GameHost host = Game.NewPlayer("Alice", prefs);
     host.Do("click ButtonLoadOptions");
     return host;
   }

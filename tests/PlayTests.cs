@@ -7,31 +7,25 @@ using Xunit;
 [Collection("game")]
 public class PlayTests
 {
-  /// <summary>A new player with these spells, past the first tips, who chose a mission on the main menu and began it.</summary>
-  static GameHost Begin(string name, string mission, params ProjectileManager.eProjectileType[] spells)
+  /// <summary>A new player, past the first tips, who learned what the setup gives, chose a mission on the main menu and began it.</summary>
+  static GameHost Begin(string name, string mission, System.Action setup)
   {
-    GameHost host = Game.LogIn(name);
-    host.Do("click ButtonToolTipClicked");
-    host.Do("click ButtonTutorialExit");
-    foreach (ProjectileManager.eProjectileType spell in spells)
-    {
-      ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[spell], 0, 0);
-    }
+    GameHost host = Game.NewPlayer(name);
+    setup();
     host.Do("click " + mission);
-    CloseTips(host);
+    Game.CloseTips(host);   // the briefing's tips hold its buttons
     host.Do("click ButtonBriefingRoomBegin");
     return host;
   }
 
-  /// <summary>Closes the tips a room opens with (they hold its buttons until read).</summary>
-  static void CloseTips(GameHost host)
+  static void Learn(ProjectileManager.eProjectileType spell)
   {
-    for (int i = 0; i < 5 && ToolTipManager.mCurrentToolTip != null; i++) host.Do("click ButtonToolTipClicked");
+    ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[spell], 0, 0);
   }
 
   static GameHost BeginFirstMission(string name)
   {
-    return Begin(name, "ButtomMainMenuCampaign", ProjectileManager.eProjectileType.Snowball);
+    return Begin(name, "ButtomMainMenuCampaign", () => Learn(ProjectileManager.eProjectileType.Snowball));
   }
 
   /// <summary>Runs until a creature of the waves is alive (they come after the first seconds of play).</summary>
@@ -143,16 +137,13 @@ public class PlayTests
   public void DeathOnASurvivalLevelIsASuccessPaidPerKill()
   {
     // survival opens once Lightning is learned and every learned element is past mastery 1.3
-    GameHost host = Game.LogIn("Survivor");
-    host.Do("click ButtonToolTipClicked");
-    host.Do("click ButtonTutorialExit");
-    ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.Snowball], 0, 0);
-    ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.LightningArc], 0, 0);
-    ProfileManager.AddElementXP(GameManager.eElementType.Ice, 2.0f);
-    ProfileManager.AddElementXP(GameManager.eElementType.Lightning, 2.0f);
-    host.Do("click ButtomMainMenuSurvival");
-    CloseTips(host);
-    host.Do("click ButtonBriefingRoomBegin");
+    GameHost host = Begin("Survivor", "ButtomMainMenuSurvival", () =>
+    {
+      Learn(ProjectileManager.eProjectileType.Snowball);
+      Learn(ProjectileManager.eProjectileType.LightningArc);
+      ProfileManager.AddElementXP(GameManager.eElementType.Ice, 2.0f);
+      ProfileManager.AddElementXP(GameManager.eElementType.Lightning, 2.0f);
+    });
     Assert.True(SpawnWaveManager.IsSurvivalLevel);
     CampaignManager.CampaignProfile mission = MainMenuObject.mCurrentCampaignProfile;
     int etherium = ProfileManager.GetCurrency();

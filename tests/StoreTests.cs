@@ -7,7 +7,7 @@ public class StoreTests
 {
   static GameHost OpenStore()
   {
-    GameHost host = OptionsTests.Menu();
+    GameHost host = Game.NewPlayer("Alice");
     host.Do("click ButtonLoadCrystalStore");
     // the store's crystal tips (CrystalsCurrency, then CrystalsCurrency2) hold the buttons until clicked away
     host.Do("click ButtonToolTipClicked");
