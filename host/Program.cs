@@ -2,7 +2,8 @@
 // boot scene would, runs the engine stand-in's player loop and feeds it the events of a file.
 //   dotnet run --project host -- [--seconds S] [--events FILE]
 // Events, one a line: <time> click <UIManager method> [int] | set <object path> <value> |
-//   swipe x1 y1 x2 y2 [secs] | tap x y | key <KeyCode> | state
+//   swipe x1 y1 x2 y2 [secs] | tap x y | key <KeyCode> | state | show <object path> (a Text's text, a Slider's
+//   value, a Toggle's state, a Camera's field of view, or whether the object is active)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -103,6 +104,16 @@ public class GameHost
       KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), e[2]);
       Input.SimulateKey(key, true);
       mKeysUp.Enqueue(key);
+    }
+    else if (verb == "show")
+    {
+      GameObject go = GameObject.Find(e[2]);
+      UnityEngine.UI.Text text = go == null ? null : go.GetComponent<UnityEngine.UI.Text>();
+      UnityEngine.UI.Slider slider = go == null ? null : go.GetComponent<UnityEngine.UI.Slider>();
+      UnityEngine.UI.Toggle toggle = go == null ? null : go.GetComponent<UnityEngine.UI.Toggle>();
+      Camera camera = go == null ? null : go.GetComponent<Camera>();
+      Print("show: " + e[2] + " = " + (go == null ? "(not active)" : text != null ? text.text : slider != null ? slider.value.ToString(CultureInfo.InvariantCulture) :
+        toggle != null ? toggle.isOn.ToString() : camera != null ? "fieldOfView " + camera.fieldOfView.ToString("0.#", CultureInfo.InvariantCulture) : "active"));
     }
     else if (verb == "state")
     {
