@@ -18,28 +18,8 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-
-        /// <summary>The first enabled camera tagged MainCamera or named "Main Camera", else the first enabled camera.</summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Camera cam in EngineLoop.FindAll<Camera>())
-                {
-                    if (!cam.enabled)
-                        continue;
-                    if (cam.tag == "MainCamera" || cam.gameObject.name == "Main Camera")
-                        return cam;
-                    if (first == null)
-                        first = cam;
-                }
-                return first;
-            }
-        }
 
         float HalfHeight() { return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -237,40 +217,6 @@ namespace UnityEngine
         {
             return transform.position + axes[0] * (center.x * s[0]) + axes[1] * (center.y * s[1]) + axes[2] * (center.z * s[2]);
         }
-
-        /// <summary>Entry distance of a ray (unit direction) into a sphere; false when missed or starting inside.</summary>
-        internal static bool SphereEntry(Vector3 o, Vector3 d, Vector3 c, float r, out float t)
-        {
-            t = 0f;
-            Vector3 m = o - c;
-            float b = Vector3.Dot(m, d);
-            float k = Vector3.Dot(m, m) - r * r;
-            if (k <= 0f || b > 0f)
-                return false;
-            float disc = b * b - k;
-            if (disc < 0f)
-                return false;
-            t = -b - (float)Math.Sqrt(disc);
-            return true;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        internal override bool Intersect(Vector3 o, Vector3 d, out float t, out Vector3 normal)
-        {
-            float[] s = WorldScale();
-            Vector3 c = WorldCenter(center, s, Axes());
-            float r = radius * Math.Max(Math.Abs(s[0]), Math.Max(Math.Abs(s[1]), Math.Abs(s[2])));
-            normal = Vector3.zero;
-            if (!SphereEntry(o, d, c, r, out t))
-                return false;
-            normal = (o + d * t - c).normalized;
-            return true;
-        }
     }
 
     public class BoxCollider : Collider
@@ -311,64 +257,6 @@ namespace UnityEngine
                 return false;
             t = tmin;
             normal = axes[axis] * side;
-            return true;
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        /// <summary>The axis of the capsule: 0 = x, 1 = y, 2 = z.</summary>
-        public int direction = 1;
-
-        internal override bool Intersect(Vector3 o, Vector3 d, out float t, out Vector3 normal)
-        {
-            float[] s = WorldScale();
-            Vector3[] axes = Axes();
-            Vector3 c = WorldCenter(center, s, axes);
-            int a0 = (direction + 1) % 3, a1 = (direction + 2) % 3;
-            float r = radius * Math.Max(Math.Abs(s[a0]), Math.Abs(s[a1]));
-            float half = Math.Max(0f, Math.Abs(height * s[direction]) * 0.5f - r);
-            Vector3 axis = axes[direction];
-            Vector3 pa = c - axis * half, pb = c + axis * half;
-            t = 0f;
-            normal = Vector3.zero;
-
-            // A ray starting inside the capsule does not hit it.
-            Vector3 m = o - pa;
-            float proj = Math.Max(0f, Math.Min(2f * half, Vector3.Dot(m, axis)));
-            if ((o - (pa + axis * proj)).sqrMagnitude <= r * r)
-                return false;
-
-            bool found = false;
-            float best = float.PositiveInfinity;
-            // Side of the cylinder between the end caps.
-            Vector3 dp = d - axis * Vector3.Dot(d, axis);
-            Vector3 mp = m - axis * Vector3.Dot(m, axis);
-            float qa = Vector3.Dot(dp, dp), qb = Vector3.Dot(dp, mp), qc = Vector3.Dot(mp, mp) - r * r;
-            float disc = qb * qb - qa * qc;
-            if (qa > 1e-8f && disc >= 0f)
-            {
-                float tc = (-qb - (float)Math.Sqrt(disc)) / qa;
-                float along = Vector3.Dot(m + d * tc, axis);
-                if (tc >= 0f && along >= 0f && along <= 2f * half)
-                {
-                    best = tc;
-                    found = true;
-                }
-            }
-            // The two hemispherical ends.
-            float ts;
-            if (SphereEntry(o, d, pa, r, out ts) && ts < best) { best = ts; found = true; }
-            if (SphereEntry(o, d, pb, r, out ts) && ts < best) { best = ts; found = true; }
-            if (!found)
-                return false;
-            t = best;
-            Vector3 p = o + d * t;
-            float k = Math.Max(0f, Math.Min(2f * half, Vector3.Dot(p - pa, axis)));
-            normal = (p - (pa + axis * k)).normalized;
             return true;
         }
     }
@@ -537,12 +425,6 @@ namespace UnityEngine
         public float normalizedTime;
         public float length;
         public bool loop;
-
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == fullPathHash || hash == shortNameHash;
-        }
 
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
     }
@@ -796,7 +678,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
         bool mOwnMaterial;
 
