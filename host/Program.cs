@@ -113,7 +113,7 @@ public class GameHost
       UnityEngine.UI.Toggle toggle = go == null ? null : go.GetComponent<UnityEngine.UI.Toggle>();
       Camera camera = go == null ? null : go.GetComponent<Camera>();
       Print("show: " + e[2] + " = " + (go == null ? "(not active)" : text != null ? text.text : slider != null ? slider.value.ToString(CultureInfo.InvariantCulture) :
-        toggle != null ? toggle.isOn.ToString() : camera != null ? "fieldOfView " + camera.fieldOfView.ToString("0.#", CultureInfo.InvariantCulture) : "active"));
+        toggle != null ? toggle.isOn.ToString() : camera != null ? "fieldOfView " + camera.fieldOfView.ToString("0.#", CultureInfo.InvariantCulture) : "active").Replace("\n", " "));
     }
     else if (verb == "state")
     {
