@@ -3,7 +3,8 @@
 //   dotnet run --project host -- [--seconds S] [--events FILE]
 // Events, one a line: <time> click <UIManager method> [int] | set <object path> <value> |
 //   swipe x1 y1 x2 y2 [secs] | tap x y | key <KeyCode> | state | show <object path> (a Text's text, a Slider's
-//   value, a Toggle's state, a Camera's field of view, or whether the object is active)
+//   value, a Toggle's state, a Camera's field of view, or whether the object is active) | show <Class.member>
+//   (a public static of the game)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -104,6 +105,14 @@ public class GameHost
       KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), e[2]);
       Input.SimulateKey(key, true);
       mKeysUp.Enqueue(key);
+    }
+    else if (verb == "show" && e[2].Contains('.') && !e[2].Contains('/'))
+    {
+      // a public static of the game: Class.member
+      string[] member = e[2].Split('.');
+      Type type = typeof(UIManager).Assembly.GetType(member[0]);
+      MemberInfo info = type.GetMember(member[1], BindingFlags.Public | BindingFlags.Static)[0];
+      Print("show: " + e[2] + " = " + (info is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)info).GetValue(null)));
     }
     else if (verb == "show")
     {
