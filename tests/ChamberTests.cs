@@ -87,30 +87,7 @@ public class ChamberTests
   }
 
   [Fact]
-  public void UpgradingASpellSpendsEtheriumAndChangesItInPlay()
-  {
-    GameHost host = NewPlayer("Una");
-    ProfileManager.AddElementXP(GameManager.eElementType.Ice, 5.0f);
-    ProfileManager.AddCurrency(150);
-    host = OpenChamber(host, 1);
-    host.Do("click ButtonChamberSelectedSpellOnPress");
-    host.Do("click ButtonChamberPurchaseEtherium");
-    Assert.Equal("Bone Chill", Text("Panel/TempScrollView/Details/Upgrade1/Title"));
-    Assert.Equal(0.0f, CastUpgrade(ProjectileManager.eSpellUpgradeType.CriticalChance));
-
-    host.Do("click ButtonChamberUpgradeOnPress 0");
-    Assert.Equal("Amplify Spell", Text("PurchaseGroup/Purchase/Title"));
-    Assert.Equal("150", Text("PurchaseGroup/Purchase/Amount"));
-    host.Do("click ButtonChamberPurchaseEtherium");
-
-    Assert.Equal(0, ProfileManager.GetCurrency());
-    Assert.Equal(1, UpgradeLevel(ProjectileManager.eSpellUpgradeType.CriticalChance));
-    Assert.True(Chamber("Panel/TempScrollView/Details/Upgrade1/PowerGroup/Level1").gameObject.activeSelf);
-    Assert.Equal(0.05f, CastUpgrade(ProjectileManager.eSpellUpgradeType.CriticalChance), 3);
-  }
-
-  [Fact]
-  public void UpgradesNeedMasteryAndPlayerLevelsCostMoreEachLevelAndStopAtFive()
+  public void UpgradesNeedMasteryAndPlayerLevelsChangeTheSpellInPlayCostMoreEachLevelAndStopAtFive()
   {
     GameHost host = OpenChamber("Vic", 1);
     ProfileManager.AddCurrency(10000);
@@ -122,7 +99,14 @@ public class ChamberTests
     Assert.Equal("2", Text("RequirementsGroup/Requirements/MasteryLevel"));
     host.Do("click ButtonChamberRequirementsClose");
     ProfileManager.AddElementXP(GameManager.eElementType.Ice, 5.0f);
+    Assert.Equal("Bone Chill", Text("Panel/TempScrollView/Details/Upgrade1/Title"));
+    Assert.Equal(0.0f, CastUpgrade(ProjectileManager.eSpellUpgradeType.CriticalChance));
+    host.Do("click ButtonChamberUpgradeOnPress 0");
+    Assert.Equal("Amplify Spell", Text("PurchaseGroup/Purchase/Title"));
+    Assert.Equal("150", Text("PurchaseGroup/Purchase/Amount"));
     Buy(host, 150, 0);
+    Assert.True(Chamber("Panel/TempScrollView/Details/Upgrade1/PowerGroup/Level1").gameObject.activeSelf);
+    Assert.Equal(0.05f, CastUpgrade(ProjectileManager.eSpellUpgradeType.CriticalChance), 3);
     // level 2 needs player level 2
     host.Do("click ButtonChamberUpgradeOnPress 0");
     Assert.Equal("2", Text("RequirementsGroup/Requirements/PlayerLevel"));

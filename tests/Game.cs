@@ -17,6 +17,7 @@ public static class Game
     ToolTipManager.mToolTipList = null;
     ToolTipManager.mCurrentToolTip = null;
     GameManager.mAnnouncementQueue.Clear();
+    MainMenuObject.mNextCampaignCreature = MainMenuObject.mNextChallengeCreature = MainMenuObject.mNextSurvivalCreature = null;
     typeof(ProfileManager).GetField("mCurrentProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     GameHost host = new GameHost();
     host.Run(1.0f);

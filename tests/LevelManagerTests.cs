@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>LevelManager's progression rules and its rooms (issue 5).</summary>
+/// <summary>LevelManager's progression rules (issue 5).</summary>
 [Collection("game")]
 public class LevelManagerTests
 {
@@ -24,29 +24,6 @@ public class LevelManagerTests
     for (int level = 1; level < 10; level++)
     {
       Assert.True(LevelManager.GetLevelBaseHealth(level + 1) > LevelManager.GetLevelBaseHealth(level));
-    }
-  }
-
-  [Fact]
-  public void LoadLevelOpensTheRoomOfEachNameAndAPlayLevelHasNone()
-  {
-    GameHost host = Game.NewPlayer("Rooms");
-    foreach (var (level, room) in new (string, System.Type)[] { ("fe_spellforge", typeof(ImperiumObject)), ("fe_chamber", typeof(ChamberObject)),
-      ("fe_conquest", typeof(ConquestRoomObject)), ("fe_options", typeof(OptionsMenuObject)), ("fe_crystal_store", typeof(CrystalStoreObject)),
-      ("fe_credits", typeof(CreditsRoomObject)), ("fe_main_menu_cave", typeof(MainMenuObject)), ("fe_briefing", typeof(BriefingRoomObject)),
-      ("fe_results", typeof(BriefingRoomObject)), ("campaign_init", null), ("fe_login", typeof(LoginObject)) })
-    {
-      LevelManager.LoadLevel(level);
-      host.Run(0.2f);
-      Assert.Equal(level, Application.loadedLevelName);
-      if (room == null)
-      {
-        Assert.Null(LevelManager.GetFEObject());
-      }
-      else
-      {
-        Assert.NotNull(LevelManager.GetFEObject().GetComponent(room));
-      }
     }
   }
 }

@@ -97,7 +97,7 @@ public class LoginTests
   }
 
   [Fact]
-  public void TheIntegrityCheckShowsAndAMadeUpAdjustmentKeyIsRefused()
+  public void TheIntegrityChecksShowAndAMadeUpAdjustmentKeyIsRefused()
   {
     GameHost host = Game.LogIn("Iris");
     host.Do("click OptionsNewLogin");
@@ -112,19 +112,8 @@ public class LoginTests
     Assert.Equal("Adjustment Key: Invalid", Dialog());
     Assert.Equal(10, ProfileManager.GetCrystals());
     Assert.Equal(0, Profile().mStatsCrystalsAdjusted);
-  }
-
-  [Fact]
-  public void ABalancedProfileIsVerifiedAndTheCorrectionEntryRefusesAMadeUpKey()
-  {
-    GameHost host = Game.LogIn("June");
     host.Do("click OptionsNewLogin");
     EnterName(host, "qqdbgw");
     Assert.Equal("Balance Verified: The internal validation confirms your crystal balance is correct.", Dialog());
-    host.Do("click OptionsNewLogin");
-    EnterName(host, "qqdbgy");
-    Enter(host, "AdjustmentKey", "not-a-key", "TextFieldAdjustmentKey");
-    Assert.Equal("Adjustment Key: Invalid", Dialog());
-    Assert.Equal(10, ProfileManager.GetCrystals());
   }
 }

@@ -88,23 +88,15 @@ public class MainMenuTests
   }
 
   [Fact]
-  public void CampaignSetsUpTheBriefingOfATrainingMission()
+  public void CampaignBriefsATrainingMissionWhoseBeginPlaysItAndTheResultsReturnToTheRealm()
   {
-    GameHost host = NewPlayerWithSnowball("Ivo");
+    GameHost host = NewPlayerWithSnowball("Oda");
     Assert.Equal(0, ProfileManager.GetCurrency());
     host.Do("click ButtomMainMenuCampaign");
     Assert.Equal("fe_briefing", Application.loadedLevelName);
     Assert.Equal(CampaignManager.eMissionType.Campaign, MainMenuObject.mCurrentCampaignProfile.mMissionType);
     Assert.Equal("campaign_init", BriefingRoomObject.mPlayLevel);
     Assert.Equal(GameManager.eCreatureType.Spider, BriefingRoomObject.mCreatureType);
-    Assert.Equal("16 Etherium", BriefingRoomObject.mMissionEtherium);
-  }
-
-  [Fact]
-  public void TheBriefingBeginsThePlayLevelAndTheResultsReturnToTheRealm()
-  {
-    GameHost host = NewPlayerWithSnowball("Oda");
-    host.Do("click ButtomMainMenuCampaign");
     Assert.Equal("   Campaign", TextAt("MissionBriefGroup/MissionContent/Title/Title Type"));
     Assert.StartsWith("Destroy 2 Spider using Ice spells.", TextAt("MissionBriefGroup/MissionContent/Panel/ScrollView/Details/Description/Description"));
     Assert.Equal("16 Etherium", TextAt("MissionBriefGroup/MissionContent/Panel/ScrollView/Details/Reward/Amount"));

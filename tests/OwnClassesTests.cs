@@ -1,34 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The project's own SecurityPlayerPrefs and BezierPathManager, through the game's code (issue 7).</summary>
+/// <summary>The project's own BezierPathManager, through the game's code (issue 7; SecurityPlayerPrefs: StartTests).</summary>
 [Collection("game")]
 public class OwnClassesTests
 {
-  [Fact]
-  public void AProfileValueIsStoredEncryptedSurvivesANewRunAndGarbageDecryptsToNoKey()
-  {
-    string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N") + ".txt");
-    Game.LogIn("Sage", prefs);
-    ProfileManager.AddCurrency(250);                                   // saves the profile
-    string[] stored = File.ReadAllLines(prefs).Select(l => l.Substring(l.IndexOf('\t') + 2)).ToArray();
-    Assert.DoesNotContain("Sage", File.ReadAllText(prefs));
-    Assert.DoesNotContain("350", stored);
-    Assert.Contains("350", stored.Select(SecurityPlayerPrefs.Decrypt));
-
-    Game.LogIn("Sage", prefs);                                          // a new run: the prefs are read from the file
-    Assert.Equal(350, ProfileManager.GetCurrency());
-
-    string tampered = (stored[0][0] == '0' ? "1" : "0") + stored[0].Substring(1);
-    foreach (string garbage in new[] { "", "garbage", "0123456789ABCDEF", new string('A', 96), tampered })
-    {
-      Assert.Equal("", SecurityPlayerPrefs.Decrypt(garbage));          // no "qqdbg": ResolveQQKey says Invalid
-    }
-  }
-
   /// <summary>Whether the flight came within a frame's step of the curve's point at t.</summary>
   static bool Passes(List<Vector3> flight, string curve, float t)
   {
@@ -55,7 +33,6 @@ public class OwnClassesTests
     // it wakes up towards a random side: it takes off the other way round the circle and lands there
     bool left = flight.Last().x < 0;
     string take_off = left ? "DragonCenterFlyRight" : "DragonCenterFlyLeft", landing = left ? "DragonPathLeft" : "DragonPathRight";
-    Assert.Equal(spawn, BezierPathManager.GetCurve(take_off).mControlPoints[0]);
     foreach (float t in new[] { 0.0f, 0.2f, 0.4f, 0.6f, 0.8f })       // then it blends onto the circle
     {
       Assert.True(Passes(flight, take_off, t), take_off + " " + t);

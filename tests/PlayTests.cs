@@ -23,7 +23,7 @@ public class PlayTests
     ProfileManager.UnlockSpellProfile(ProjectileManager.mProjectileTable[spell], 0, 0);
   }
 
-  static GameHost BeginFirstMission(string name)
+  internal static GameHost BeginFirstMission(string name)
   {
     return Begin(name, "ButtomMainMenuCampaign", () => Learn(ProjectileManager.eProjectileType.Snowball));
   }
@@ -43,12 +43,13 @@ public class PlayTests
     return null;
   }
 
-  /// <summary>Kills the next creature by the game's own damage path, with the element that counters it.</summary>
-  static void KillNext(GameHost host)
+  /// <summary>Kills the next creature by the game's own damage path, with the element that counters it; returns its campaign scale.</summary>
+  static float KillNext(GameHost host)
   {
     GameObjectCreature creature = NextCreature(host);
     GameManager.ApplyDamage(GameManager.GetCounterElementType(creature.mElementType), creature, creature.Health, false);
     host.Run(0.1f);
+    return creature.mCampaignScale;
   }
 
   static float PlayerHealth { get { return (float)typeof(GameManager).GetField("mPlayerHealth", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.Instance); } }
@@ -98,7 +99,7 @@ public class PlayTests
     Assert.Equal("fe_results", Application.loadedLevelName);
     Assert.True(MainMenuObject.mResultsSuccess);
     Assert.StartsWith("Targets killed: 2", ResultsText("Panel/ScrollView/Details/Description/Description"));
-    Assert.Equal(etherium + mission.mRewardEtherium, ProfileManager.GetCurrency());
+    Assert.Equal(etherium + 16, ProfileManager.GetCurrency());   // the briefing's "16 Etherium"
     Assert.Equal(2 * mission.mCampaignScale, ProfileManager.GetCurrentProfile().mPlayerXP, 3);
     Assert.True(ProfileManager.GetElementProfile(GameManager.eElementType.Ice).mElementXP > 0.0f);
     Assert.Equal(2, ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Spider));
@@ -147,16 +148,17 @@ public class PlayTests
     Assert.True(SpawnWaveManager.IsSurvivalLevel);
     CampaignManager.CampaignProfile mission = MainMenuObject.mCurrentCampaignProfile;
     int etherium = ProfileManager.GetCurrency();
+    int per_kill = int.Parse(BriefingRoomObject.mMissionEtherium.Replace(" Etherium", ""));   // "Reward for each Spider destroyed"
 
-    KillNext(host);
-    KillNext(host);
-    int reward = (int)(mission.mRewardEtherium * LevelManager.CalculateScaledKillCount());
+    float scales = KillNext(host) + KillNext(host);
+    // each kill counts by its own campaign scale against the mission's
+    int reward = (int)(per_kill * (scales / mission.mCampaignScale));
     GameManager.Instance.NotifyPlayerDamage(new GameManager.CDamageEvent(null, 0.0f, 1000.0f));
     host.Run(3.0f);
 
     Assert.Equal("fe_results", Application.loadedLevelName);
     Assert.True(MainMenuObject.mResultsSuccess);
-    Assert.True(reward >= mission.mRewardEtherium * 2);   // later spawns are stronger and count for more
+    Assert.True(reward >= per_kill * 2);                    // later spawns are stronger and count for more
     Assert.Equal(etherium + reward, ProfileManager.GetCurrency());
     Assert.Equal(2, ProfileManager.PlayerProfile.GetSurvivalScore(mission.mCreatureType));
   }

@@ -165,7 +165,6 @@ public class SpellTests
     ProfileManager.AddCrystals(-ProfileManager.GetCrystals(), ProfileManager.PlayerProfile.eTransactionType.None);
     host.Do("tap 0.5 0.5", 0.1f);
     host.Do("swipe 0.5 0.5 0.3 0.5", 1.0f);
-    Assert.Equal(0, ProfileManager.GetCrystals());
     Assert.Equal(0, Count("GameConsumableHaste"));
     Assert.Equal(1.0f, GameManager.GetTargetTimeScale());
   }

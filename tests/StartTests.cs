@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +18,9 @@ public class StartTests
   }
 
   [Fact]
-  public void ANewNameMakesAProfileThatTheNextRunLoadsAgain()
+  public void ANewNameMakesAProfileStoredEncryptedThatTheNextRunLoadsAgain()
   {
-    string prefs = System.IO.Path.GetTempFileName();
+    string prefs = Path.GetTempFileName();
     Game.LogIn("Alice", prefs);
     Assert.StartsWith("fe_main_menu_cave", Application.loadedLevelName);
     Assert.Equal("Alice", ProfileManager.GetCurrentProfile().mName);
@@ -26,10 +28,21 @@ public class StartTests
     Assert.Equal(10, ProfileManager.GetCrystals());
     ProfileManager.AddCurrency(5);
     ProfileManager.SaveCurrentProfile();
+    // SecurityPlayerPrefs: neither the name nor a value is stored in plain text
+    string[] stored = File.ReadAllLines(prefs).Select(l => l.Substring(l.IndexOf('\t') + 2)).ToArray();
+    Assert.DoesNotContain("Alice", File.ReadAllText(prefs));
+    Assert.DoesNotContain("105", stored);
+    Assert.Contains("105", stored.Select(SecurityPlayerPrefs.Decrypt));
     EngineLoop.Quit();
 
     Game.LogIn("Alice", prefs);
     Assert.Equal("Alice", ProfileManager.GetCurrentProfile().mName);
     Assert.Equal(105, ProfileManager.GetCurrency());
+
+    string tampered = (stored[0][0] == '0' ? "1" : "0") + stored[0].Substring(1);
+    foreach (string garbage in new[] { "", "garbage", "0123456789ABCDEF", new string('A', 96), tampered })
+    {
+      Assert.Equal("", SecurityPlayerPrefs.Decrypt(garbage));          // no "qqdbg": ResolveQQKey says Invalid
+    }
   }
 }

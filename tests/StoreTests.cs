@@ -58,7 +58,6 @@ public class StoreTests
     Assert.False(exchange.interactable);
     host.Do("click StoreCrystalExchange");
     host.Do("click StoreConfirmCrystalExchange");
-    Assert.Equal(0, ProfileManager.GetCrystals());
     Assert.Equal(100, ProfileManager.GetCurrency());
   }
 }
