@@ -20,6 +20,8 @@ public class GameHost
   public readonly List<string> mOutput = new List<string>();
   readonly Queue<Vector3> mMouseMoves = new Queue<Vector3>();
   readonly Queue<KeyCode> mKeysUp = new Queue<KeyCode>();
+  /// <summary>A button handler's exception is logged and the run goes on (the host run); tests leave it off and fail.</summary>
+  public bool mLogExceptions;
 
   /// <summary>A new run of the game: the scene and the engine's clock start again, and SplashObject boots.</summary>
   public GameHost()
@@ -75,7 +77,15 @@ public class GameHost
     {
       UIManager ui = GameObject.Find("UIManager").GetComponent<UIManager>();
       MethodInfo m = typeof(UIManager).GetMethods().First(mi => mi.Name == e[2] && mi.GetParameters().Length == (e.Length > 3 ? 1 : 0));
-      m.Invoke(ui, e.Length > 3 ? new object[] { int.Parse(e[3], CultureInfo.InvariantCulture) } : null);
+      try
+      {
+        m.Invoke(ui, e.Length > 3 ? new object[] { int.Parse(e[3], CultureInfo.InvariantCulture) } : null);
+      }
+      catch (TargetInvocationException ex) when (mLogExceptions)
+      {
+        // as in Unity, an exception thrown by a button's handler is logged and the game goes on
+        Print("exception: " + ex.InnerException.GetType().FullName + ": " + ex.InnerException.Message);
+      }
     }
     else if (verb == "set")
     {
@@ -170,7 +180,7 @@ public class GameHost
       if (args[i] == "--seconds") seconds = Num(args[i + 1]);
       else if (args[i] == "--events") events = args[i + 1];
     }
-    GameHost host = new GameHost();
+    GameHost host = new GameHost { mLogExceptions = true };
     if (events != null) host.AddEvents(File.ReadAllLines(events));
     host.RunUntil(seconds);
     host.Print(StateLine());
