@@ -91,48 +91,26 @@ public class ProjectileCollisionBehaviour : MonoBehaviour
     }
 }
 
-/// <summary>On the shield of a shield hit: ForceFade starts a fade-out over the given seconds.</summary>
+/// <summary>On the shield of a shield hit: ForceFade would fade it out over the given seconds; kept for the callers, nothing is drawn.</summary>
 public class FadeInOutShaderColor : MonoBehaviour
 {
-    internal float mFadeTimeLeft;
-
     public void ForceFade(float fade_time)
     {
-        mFadeTimeLeft = fade_time;
-    }
-
-    void Update()
-    {
-        if (mFadeTimeLeft > 0.0f)
-        {
-            mFadeTimeLeft = Mathf.Max(0.0f, mFadeTimeLeft - Time.deltaTime);
-        }
     }
 }
 
-/// <summary>On the shield of a shield hit: NotifyCollision records what was hit.</summary>
+/// <summary>On the shield of a shield hit: NotifyCollision is told what was hit; kept for the callers, nothing is drawn.</summary>
 public class AddMaterialOnHit : MonoBehaviour
 {
-    internal Transform mHitTransform;
-
     public void NotifyCollision(Transform hit_transform)
     {
-        mHitTransform = hit_transform;
     }
 }
 
-/// <summary>On the shield of a shield hit: Reset restarts its UV animation from the first frame.</summary>
+/// <summary>On the shield of a shield hit: Reset would restart its UV animation; kept for the callers, nothing is drawn.</summary>
 public class UVTextureAnimator : MonoBehaviour
 {
-    internal float mPlayTime;
-
     public void Reset()
     {
-        mPlayTime = 0.0f;
-    }
-
-    void Update()
-    {
-        mPlayTime += Time.deltaTime;
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
     public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && !this); }
     public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
     public override string ToString() { return name + " (" + GetType().Name + ")"; }
-    public int GetInstanceID() { return GetHashCode(); }
 
     // Components are copied member by member; a component that keeps mutable collections copies them here.
     protected internal virtual void OnCloned() { }
@@ -50,9 +49,6 @@ namespace UnityEngine
       int index = source.mComponents.IndexOf((Component)original);
       return clone.mComponents[index];
     }
-    public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-    public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
     public static void Destroy(Object obj) { Destroy(obj, 0.0f); }
     public static void Destroy(Object obj, float t)
@@ -61,29 +57,11 @@ namespace UnityEngine
       EngineLoop.mDestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
     }
     public static void DestroyObject(Object obj) { Destroy(obj); }
-    public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-    public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
     public static void DontDestroyOnLoad(Object target)
     {
       GameObject go = target is GameObject g ? g : (target as Component)?.gameObject;
       if (go != null) go.transform.root.gameObject.mPersistent = true;
-    }
-
-    public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-    public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-    public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-    public static Object[] FindObjectsOfType(Type type)
-    {
-      List<Object> found = new List<Object>();
-      foreach (GameObject go in EngineLoop.AllObjects())
-      {
-        if (!go.activeInHierarchy) continue;
-        if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
-        foreach (Component c in go.mComponents)
-          if (type.IsInstanceOfType(c)) found.Add(c);
-      }
-      return found.ToArray();
     }
   }
 
@@ -99,10 +77,6 @@ namespace UnityEngine
 
     public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, false) { }
-    public GameObject(string name, params Type[] components) : this(name, false)
-    {
-      foreach (Type t in components) AddComponent(t);
-    }
     internal GameObject(string name, bool asset, bool rect = false)
     {
       this.name = name;
@@ -113,7 +87,6 @@ namespace UnityEngine
       if (!asset) EngineLoop.mRoots.Add(this);
     }
 
-    public GameObject gameObject { get { return this; } }
     public Transform transform { get { return mTransform; } }
     public bool activeSelf { get { return mActiveSelf; } }
     public bool activeInHierarchy
@@ -134,7 +107,6 @@ namespace UnityEngine
       mActiveSelf = value;
       if (InScene && was != activeInHierarchy) EngineLoop.NotifyActiveChanged(this, !was);
     }
-    public bool CompareTag(string t) { return tag == t; }
 
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
     public Component AddComponent(Type type)
@@ -173,53 +145,19 @@ namespace UnityEngine
         if (!c.mDestroyed && type.IsInstanceOfType(c)) return c;
       return null;
     }
-    public Component GetComponent(string type)
-    {
-      foreach (Component c in mComponents)
-        if (!c.mDestroyed && c.GetType().Name == type) return c;
-      return null;
-    }
-    public T[] GetComponents<T>() { return mComponents.Where(c => !c.mDestroyed && c is T).Cast<T>().ToArray(); }
-    public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-    public T GetComponentInChildren<T>(bool includeInactive)
-    {
-      T[] all = GetComponentsInChildren<T>(includeInactive);
-      return all.Length > 0 ? all[0] : default(T);
-    }
-    public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-    public T[] GetComponentsInChildren<T>(bool includeInactive)
+    public T GetComponentInChildren<T>()
     {
       List<T> found = new List<T>();
-      Collect(this, includeInactive, found);
-      return found.ToArray();
+      Collect(this, found);
+      return found.Count > 0 ? found[0] : default(T);
     }
-    static void Collect<T>(GameObject go, bool inactive, List<T> found)
+    static void Collect<T>(GameObject go, List<T> found)
     {
-      if (!inactive && !go.activeInHierarchy && !go.mIsAsset) return;
+      if (!go.activeInHierarchy && !go.mIsAsset) return;
       foreach (Component c in go.mComponents)
         if (!c.mDestroyed && c is T t) found.Add(t);
       foreach (Transform child in go.mTransform.mChildren)
-        Collect(child.mGameObject, inactive, found);
-    }
-    public T GetComponentInParent<T>()
-    {
-      for (Transform t = mTransform; t != null; t = t.mParent)
-      {
-        T c = t.mGameObject.GetComponent<T>();
-        if (c != null) return c;
-      }
-      return default(T);
-    }
-
-    public void SendMessage(string method) { SendMessage(method, null); }
-    public void SendMessage(string method, object value)
-    {
-      foreach (Component c in mComponents.ToArray())
-      {
-        MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (m == null) continue;
-        m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { value });
-      }
+        Collect(child.mGameObject, found);
     }
 
     /// <summary>Finds an active object by name, or by an 'a/b/c' path from a root object ('/a/b' from a root only).</summary>
@@ -238,12 +176,6 @@ namespace UnityEngine
         if (t != null && t.mGameObject.activeInHierarchy) return t.mGameObject;
       }
       return null;
-    }
-    public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-    public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-    public static GameObject[] FindGameObjectsWithTag(string tag)
-    {
-      return EngineLoop.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     internal static GameObject CloneTree(GameObject source, Transform parent)
@@ -311,7 +243,6 @@ namespace UnityEngine
     internal GameObject mGameObject;
     public GameObject gameObject { get { return mGameObject; } }
     public Transform transform { get { return mGameObject.mTransform; } }
-    public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
     public new string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
 
     internal Component CloneComponent() { return (Component)MemberwiseClone(); }
@@ -320,16 +251,6 @@ namespace UnityEngine
 
     public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
     public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-    public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
-    public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-    public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-    public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
-    public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
-    public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-    public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-    public bool CompareTag(string t) { return mGameObject.tag == t; }
-    public void SendMessage(string method) { mGameObject.SendMessage(method); }
-    public void SendMessage(string method, object value) { mGameObject.SendMessage(method, value); }
   }
 
   public class Behaviour : Component
@@ -346,7 +267,6 @@ namespace UnityEngine
           EngineLoop.SendEnable(mb, value);
       }
     }
-    public bool isActiveAndEnabled { get { return mEnabled && mGameObject.activeInHierarchy; } }
   }
 
   public class MonoBehaviour : Behaviour
@@ -354,14 +274,12 @@ namespace UnityEngine
     internal bool mAwoken;
     internal bool mStarted;
     internal List<Coroutine> mCoroutines = new List<Coroutine>();
-    internal List<KeyValuePair<string, float>> mInvokes = new List<KeyValuePair<string, float>>();
 
     protected internal override void OnCloned()
     {
       mAwoken = false;
       mStarted = false;
       mCoroutines = new List<Coroutine>();
-      mInvokes = new List<KeyValuePair<string, float>>();
     }
 
     public Coroutine StartCoroutine(IEnumerator routine)
@@ -371,12 +289,6 @@ namespace UnityEngine
       co.Step();
       return co;
     }
-    public void StopCoroutine(Coroutine routine) { mCoroutines.Remove(routine); }
-    public void StopAllCoroutines() { mCoroutines.Clear(); }
-    public void Invoke(string method, float time) { mInvokes.Add(new KeyValuePair<string, float>(method, Time.time + time)); }
-    public void CancelInvoke() { mInvokes.Clear(); }
-    public bool IsInvoking(string method) { return mInvokes.Any(i => i.Key == method); }
-    public static void print(object message) { Debug.Log(message); }
   }
 
   public class YieldInstruction { }
@@ -385,7 +297,6 @@ namespace UnityEngine
     internal float mSeconds;
     public WaitForSeconds(float seconds) { mSeconds = seconds; }
   }
-  public class WaitForEndOfFrame : YieldInstruction { }
   public sealed class Coroutine : YieldInstruction
   {
     readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
@@ -429,7 +340,6 @@ namespace UnityEngine
       get { return mParent; }
       set { SetParent(value, true); }
     }
-    public void SetParent(Transform p) { SetParent(p, true); }
     public void SetParent(Transform p, bool worldPositionStays)
     {
       Vector3 pos = position;
@@ -457,8 +367,6 @@ namespace UnityEngine
     public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
     public int childCount { get { return mChildren.Count; } }
     public Transform GetChild(int index) { return mChildren[index]; }
-    public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
-    public void DetachChildren() { foreach (Transform c in mChildren.ToArray()) c.SetParent(null, true); }
     public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 
     /// <summary>Finds a child by name, or by an 'a/b' path below this transform; inactive children are found too.</summary>
@@ -478,10 +386,7 @@ namespace UnityEngine
     }
     public Transform FindChild(string path) { return Find(path); }
 
-    public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
-    public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
     public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-    public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
     public Vector3 position
     {
       get { return mParent == null ? mLocalPosition : mParent.TransformPoint(mLocalPosition); }
@@ -492,7 +397,6 @@ namespace UnityEngine
       get { return mParent == null ? mLocalRotation : mParent.rotation * mLocalRotation; }
       set { mLocalRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
     }
-    public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
     public Vector3 lossyScale { get { return mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); } }
     public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
     public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
@@ -505,28 +409,7 @@ namespace UnityEngine
       Vector3 local = Quaternion.Inverse(rotation) * (p - position);
       return new Vector3(s.x != 0 ? local.x / s.x : 0, s.y != 0 ? local.y / s.y : 0, s.z != 0 ? local.z / s.z : 0);
     }
-    public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-    public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-    public void Translate(Vector3 d) { position += rotation * d; }
-    public void Translate(Vector3 d, Space space) { position += space == Space.World ? d : rotation * d; }
-    public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-    public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-    public void RotateAround(Vector3 point, Vector3 axis, float angle)
-    {
-      Quaternion q = Quaternion.AngleAxis(angle, axis);
-      position = point + q * (position - point);
-      rotation = q * rotation;
-    }
-    public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-    public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
-    public void LookAt(Vector3 target, Vector3 worldUp)
-    {
-      Vector3 d = target - position;
-      if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
-    }
   }
-
-  public enum Space { World, Self }
 
   public class RectTransform : Transform
   {
@@ -551,11 +434,6 @@ namespace UnityEngine
       anchorMin = r.anchorMin; anchorMax = r.anchorMax; anchoredPosition = r.anchoredPosition; sizeDelta = r.sizeDelta; pivot = r.pivot;
     }
     public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-    public Vector2 offsetMin
-    {
-      get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-      set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-    }
     public Vector2 offsetMax
     {
       get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
@@ -564,7 +442,7 @@ namespace UnityEngine
   }
 
   /// <summary>
-  /// The player loop: what Unity runs each frame. The host and the tests call Frame (or Run) to advance the game.
+  /// The player loop: what Unity runs each frame. The host and the tests call Frame to advance the game.
   /// Order: Start for new behaviours, fixed steps at Time.fixedDeltaTime, Update and coroutines, LateUpdate,
   /// the engine components' own update, OnGUI, then the destroys requested this frame.
   /// </summary>
@@ -606,13 +484,6 @@ namespace UnityEngine
       Application.mLoadedLevelName = "";
     }
 
-    /// <summary>Runs frames of dt seconds (unscaled) until the game time has advanced by the given seconds.</summary>
-    public static void Run(float seconds, float dt = 1.0f / 30.0f)
-    {
-      float end = Time.realtimeSinceStartup + seconds;
-      while (Time.realtimeSinceStartup < end - 1e-4f) Frame(dt);
-    }
-
     public static void Frame(float dt = 1.0f / 30.0f)
     {
       Time.BeginFrame(dt);
@@ -629,15 +500,7 @@ namespace UnityEngine
       RunStarts();
       Send("Update");
       foreach (MonoBehaviour mb in Live())
-      {
         foreach (Coroutine co in mb.mCoroutines.ToArray()) { co.Step(); if (co.mDone) mb.mCoroutines.Remove(co); }
-        foreach (KeyValuePair<string, float> inv in mb.mInvokes.ToArray())
-        {
-          if (inv.Value > Time.time) continue;
-          mb.mInvokes.Remove(inv);
-          Call(mb, inv.Key);
-        }
-      }
       Send("LateUpdate");
       foreach (Component c in FindAll<Component>().ToArray())
         if (!(c is Behaviour b) || b.enabled) c.EngineUpdate();
@@ -798,7 +661,6 @@ namespace UnityEngine
     public static float unscaledDeltaTime { get; private set; }
     public static float fixedDeltaTime = 0.02f;
     public static float time { get; private set; }
-    public static float unscaledTime { get { return realtimeSinceStartup; } }
     public static float realtimeSinceStartup { get; private set; }
     public static float timeScale = 1.0f;
     public static int frameCount { get; private set; }
@@ -824,74 +686,56 @@ namespace UnityEngine
     public static int width { get; private set; } = 1280;
     public static int height { get; private set; } = 720;
     public static bool fullScreen = true;
-    public static float dpi = 160.0f;
     public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
   }
 
-  public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+  public enum TouchPhase { Began }
   public struct Touch
   {
     public int fingerId;
     public Vector2 position;
-    public Vector2 deltaPosition;
     public TouchPhase phase;
-    public int tapCount;
   }
 
   public enum KeyCode
   {
-    None = 0, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+    Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6,
+    Keypad1 = 257, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad9 = 265,
   }
 
-  /// <summary>Input as the host or a test sets it: the mouse, touches and keys, with per-frame edges.</summary>
+  /// <summary>Input as the host or a test sets it: the mouse and keys, with per-frame edges; no touches.</summary>
   public static class Input
   {
     static Vector3 mMousePosition;
     static readonly bool[] mButtons = new bool[3];
-    static readonly bool[] mButtonsDown = new bool[3];
     static readonly bool[] mButtonsUp = new bool[3];
     static readonly HashSet<KeyCode> mKeys = new HashSet<KeyCode>();
     static readonly HashSet<KeyCode> mKeysDown = new HashSet<KeyCode>();
-    static readonly HashSet<KeyCode> mKeysUp = new HashSet<KeyCode>();
     static Touch[] mTouches = new Touch[0];
 
     public static Vector3 mousePosition { get { return mMousePosition; } }
     public static bool GetMouseButton(int button) { return mButtons[button]; }
-    public static bool GetMouseButtonDown(int button) { return mButtonsDown[button]; }
     public static bool GetMouseButtonUp(int button) { return mButtonsUp[button]; }
-    public static bool GetKey(KeyCode key) { return mKeys.Contains(key); }
     public static bool GetKeyDown(KeyCode key) { return mKeysDown.Contains(key); }
-    public static bool GetKeyUp(KeyCode key) { return mKeysUp.Contains(key); }
     public static Touch[] touches { get { return (Touch[])mTouches.Clone(); } }
     public static int touchCount { get { return mTouches.Length; } }
-    public static Touch GetTouch(int index) { return mTouches[index]; }
-    public static bool multiTouchEnabled = true;
 
     /// <summary>Moves the mouse to a pixel position (y up from the bottom) with the left button held or not.</summary>
     public static void SimulateMouse(Vector3 position, bool down)
     {
       mMousePosition = position;
-      if (down != mButtons[0])
-      {
-        if (down) mButtonsDown[0] = true;
-        else mButtonsUp[0] = true;
-      }
+      if (!down && mButtons[0]) mButtonsUp[0] = true;
       mButtons[0] = down;
     }
     public static void SimulateKey(KeyCode key, bool down)
     {
       if (down && mKeys.Add(key)) mKeysDown.Add(key);
-      if (!down && mKeys.Remove(key)) mKeysUp.Add(key);
+      if (!down) mKeys.Remove(key);
     }
-    public static void SimulateTouches(params Touch[] t) { mTouches = t; }
     internal static void EndFrame()
     {
-      Array.Clear(mButtonsDown, 0, 3);
       Array.Clear(mButtonsUp, 0, 3);
       mKeysDown.Clear();
-      mKeysUp.Clear();
     }
     internal static void Reset()
     {
@@ -906,7 +750,6 @@ namespace UnityEngine
   public class TextAsset : Object
   {
     public string text { get; internal set; } = "";
-    public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
   }
 
   /// <summary>
@@ -1051,8 +894,6 @@ namespace UnityEngine
     {
       try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
     }
-
-    public static void UnloadUnusedAssets() { }
   }
 
   /// <summary>Player prefs kept in a file (GAME_PREFS, default ./prefs.txt), so a profile outlives the run.</summary>
@@ -1095,23 +936,15 @@ namespace UnityEngine
     /// <summary>Forgets what was read, so the next call reads the file again (a new run of the program).</summary>
     public static void Reload() { mValues = null; }
 
-    public static bool HasKey(string key) { return Values.ContainsKey(key); }
-    public static void DeleteKey(string key) { Values.Remove(key); }
-    public static void DeleteAll() { Values.Clear(); }
-    public static void SetInt(string key, int value) { Values[key] = "i" + value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-    public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
     public static void SetString(string key, string value) { Values[key] = "s" + value; }
-    public static int GetInt(string key) { return GetInt(key, 0); }
     public static int GetInt(string key, int defaultValue)
     {
       return Values.TryGetValue(key, out string v) && v.StartsWith("i") && int.TryParse(v.Substring(1), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int r) ? r : defaultValue;
     }
-    public static float GetFloat(string key) { return GetFloat(key, 0.0f); }
     public static float GetFloat(string key, float defaultValue)
     {
       return Values.TryGetValue(key, out string v) && v.StartsWith("f") && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float r) ? r : defaultValue;
     }
-    public static string GetString(string key) { return GetString(key, ""); }
     public static string GetString(string key, string defaultValue)
     {
       return Values.TryGetValue(key, out string v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
@@ -1131,15 +964,6 @@ namespace UnityEngine
     public static readonly List<string> mLogHistory = new List<string>();
     public static bool mEcho = true;
     public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-    public static void LogWarning(object message) { Write("Warning: " + message); }
-    public static void LogError(object message) { Write("Error: " + message); }
-    public static void LogException(Exception e) { Write("Exception: " + e); }
-    public static void DrawLine(Vector3 start, Vector3 end) { }
-    public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-    public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-    public static void DrawRay(Vector3 start, Vector3 dir) { }
-    public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-    public static void Break() { }
     static void Write(string s)
     {
       mLogHistory.Add(s);
@@ -1147,27 +971,15 @@ namespace UnityEngine
     }
   }
 
-  public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
   public static class Application
   {
     internal static string mLoadedLevelName = "";
-    public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-    public static bool isEditor { get { return false; } }
-    public static bool isMobilePlatform { get { return false; } }
-    public static int targetFrameRate = -1;
-    public static bool runInBackground;
-    public static string persistentDataPath { get { return Path.GetDirectoryName(Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_PREFS") ?? "prefs.txt")); } }
-    public static string dataPath { get { return AppContext.BaseDirectory; } }
     public static string loadedLevelName { get { return mLoadedLevelName; } }
-    public static string version { get { return "1.0"; } }
     /// <summary>Loads a level: this game's scenes hold no objects, so loading one leaves only what DontDestroyOnLoad keeps.</summary>
     public static void LoadLevel(string name)
     {
       EngineLoop.UnloadScene();
       mLoadedLevelName = name;
     }
-    public static void Quit() { EngineLoop.Quit(); }
-    public static void OpenURL(string url) { }
   }
 }

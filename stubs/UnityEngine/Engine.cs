@@ -54,7 +54,7 @@ namespace UnityEngine
 
     // ---------------------------------------------------------------- Immediate-mode GUI
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleLeft = 3, MiddleCenter }
 
     public class GUIStyleState
     {
@@ -263,7 +263,7 @@ namespace UnityEngine
 
     // ---------------------------------------------------------------- Legacy animation
 
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
     /// <summary>One clip of an Animation. time advances with Time.deltaTime * speed while enabled (playing).</summary>
     public class AnimationState
@@ -727,7 +727,7 @@ namespace UnityEngine
 
     // ---------------------------------------------------------------- Navigation (no baked mesh)
 
-    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+    public enum NavMeshPathStatus { PathComplete, PathInvalid = 2 }
 
     public struct NavMeshHit
     {

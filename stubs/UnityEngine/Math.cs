@@ -180,56 +180,6 @@ namespace UnityEngine
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
         }
 
-        /// Rotation of z degrees around Z, then x degrees around X, then y degrees around Y (Unity's order).
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-        }
-
-        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-        /// Euler angles in degrees, each in [0, 360), such that Euler(eulerAngles) gives this rotation.
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Quaternion q = Normalize(this);
-                // Rows of the rotation matrix that are needed.
-                float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-                float m02 = 2f * (q.x * q.z + q.w * q.y);
-                float m10 = 2f * (q.x * q.y + q.w * q.z);
-                float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-                float m12 = 2f * (q.y * q.z - q.w * q.x);
-                float m20 = 2f * (q.x * q.z - q.w * q.y);
-                float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-
-                float ex, ey, ez;
-                float sin_x = Mathf.Clamp(-m12, -1f, 1f);
-                ex = (float)Math.Asin(sin_x);
-                if (Math.Abs(sin_x) < 0.9999f)
-                {
-                    ey = (float)Math.Atan2(m02, m22);
-                    ez = (float)Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    // Looking straight up or down: Y and Z turn about the same axis, put it all in Y.
-                    ey = (float)Math.Atan2(-m20, m00);
-                    ez = 0f;
-                }
-                return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
-            }
-            set { this = Euler(value); }
-        }
-
-        static float WrapDegrees(float angle)
-        {
-            angle %= 360f;
-            if (angle < 0f) angle += 360f;
-            if (angle >= 360f) angle -= 360f;
-            return angle + 0f;  // no negative zero
-        }
-
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         /// Rotation whose forward (+Z) is forward and whose up (+Y) is as close to upwards as possible.
