@@ -147,17 +147,15 @@ namespace UnityEngine
     }
     public T GetComponentInChildren<T>()
     {
-      List<T> found = new List<T>();
-      Collect(this, found);
-      return found.Count > 0 ? found[0] : default(T);
-    }
-    static void Collect<T>(GameObject go, List<T> found)
-    {
-      if (!go.activeInHierarchy && !go.mIsAsset) return;
-      foreach (Component c in go.mComponents)
-        if (!c.mDestroyed && c is T t) found.Add(t);
-      foreach (Transform child in go.mTransform.mChildren)
-        Collect(child.mGameObject, found);
+      if (!activeInHierarchy && !mIsAsset) return default(T);
+      foreach (Component c in mComponents)
+        if (!c.mDestroyed && c is T t) return t;
+      foreach (Transform child in mTransform.mChildren)
+      {
+        T found = child.mGameObject.GetComponentInChildren<T>();
+        if (found != null) return found;
+      }
+      return default(T);
     }
 
     /// <summary>Finds an active object by name, or by an 'a/b/c' path from a root object ('/a/b' from a root only).</summary>
