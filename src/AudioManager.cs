@@ -710,7 +710,7 @@ public class AudioManager
                 {
                     // A request that is active but has stopped playing does not count, so a
                     // finished sound awaiting recycling does not block a new one.
-                    if ((audio_request.mAudioID == audio_id) && (audio_request.mAudioSource.isPlaying))
+                    if ((audio_request.mAudioID == audio_id) && (!audio_request.mIsFading) && (audio_request.mAudioSource.isPlaying))
                     {
                         return (audio_request.mRequestID);
                     }
