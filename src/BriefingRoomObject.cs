@@ -275,6 +275,8 @@ public class BriefingRoomObject : MonoBehaviour
 		}
 		else
 		{
+			mcc.transform.FindChild("Panel/ScrollView/Details/Reward").gameObject.SetActive( true );
+
 			Transform reward_title_trans = mcc.transform.FindChild("Panel/ScrollView/Details/Reward/Title");
 			Text reward_title_text = reward_title_trans.GetComponent<Text>();
 			reward_title_text.text = "Reward";
