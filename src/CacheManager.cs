@@ -358,9 +358,8 @@ public class CacheManager
 				// queued is not added twice.
 				mPrefabPriorityList.Add(prefab_id);
 			}
-            // Returns null even after a successful forced load. The caller only gets the instance
-            // from the next call, when mPrefabInstance is set.
-            return (null);
+            // Returns the instance after a successful forced load, and null otherwise.
+            return (mPrefabCacheList[prefab_id].mPrefabInstance);
         }
     
         return (mPrefabCacheList[prefab_id].mPrefabInstance);
