@@ -642,7 +642,7 @@ public class CampaignManager
 			{
 				return GetBarghestCampaignLevel(false);
 			}
-			else if (new_unlock_type.mType == GameManager.eCreatureType.Allosaurus)
+			else if (new_unlock_type.mType == GameManager.eCreatureType.AllosaurusBoss)
 			{
 				return GetAllosaurusBossCampaignLevel(false);
 			}
