@@ -519,8 +519,8 @@ public class DebugDraw
 	{
 		Camera camera = GameManager.Instance.GetActiveCamera();
 		// The rect lies in the plane facing the camera: the x extent runs along camera right and
-		// the y extent runs straight down from mPosition. Unlike lines and cubes, the corners are
-		// passed to GL as world coordinates without projecting them.
+		// the y extent runs straight down from mPosition. Like lines and cubes, the corners are
+		// projected and flipped into GUI pixel space before they are passed to GL.
 		Vector3 right = Vector3.Cross(camera.transform.forward, Vector3.down);
 		List <Vector3> corners = new List <Vector3>();
 		corners.Add(request.mPosition);
@@ -532,7 +532,8 @@ public class DebugDraw
 		GL.Color(request.mColor);
 		for (int i = 0; i < 4; ++i)
 		{
-			GL.Vertex( corners[i] );
+			Vector3 screen_pos = camera.WorldToScreenPoint( corners[i] );
+			GL.Vertex( new Vector3(screen_pos.x, Screen.height - screen_pos.y, 0) );
 		}
 		GL.End();
 	}
@@ -549,11 +550,13 @@ public class DebugDraw
 
 		for (int i = 0; i < 4; ++i)
 		{
+			Vector3 start_pos = camera.WorldToScreenPoint( corners[i] );
+			Vector3 end_pos = camera.WorldToScreenPoint( corners[(i+1)%4] );
 			//Draw Wire
 			GL.Begin(GL.LINES);
 			GL.Color(request.mColor);
-			GL.Vertex( corners[i] );
-			GL.Vertex( corners[(i+1)%4] );
+			GL.Vertex( new Vector3(start_pos.x, Screen.height - start_pos.y, 0) );
+			GL.Vertex( new Vector3(end_pos.x, Screen.height - end_pos.y, 0) );
 			GL.End();
 		}
 	}
