@@ -4,6 +4,7 @@ using System.Collections;
 public class DownloadObbExample : MonoBehaviour
 {
   bool m_downloadOBBFailed = false;
+  bool m_fetchOBBStarted = false;
   string m_expPath;
 
   /// <summary>
@@ -48,6 +49,11 @@ public class DownloadObbExample : MonoBehaviour
       // file appears.
       if (mainPath == null)
       {
+        if (m_fetchOBBStarted)
+        {
+          return;
+        }
+        m_fetchOBBStarted = true;
         GooglePlayDownloader.FetchOBB();
         StartCoroutine(MonitorFetchOBB()); // Monitor until done.
       }
