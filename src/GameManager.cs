@@ -1115,8 +1115,8 @@ public class GameManager
 		// rewards are handled instantly
 		if (resource_reward > 0.0f)
 		{
-			// Rewards are capped at max health rather than max focus.
-			float	max_focus = LevelManager.GetLevelBaseHealth(LevelManager.PlayerLevel);
+			// Rewards are capped at max focus.
+			float	max_focus = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel);
 			mPlayerFocus = Mathf.Min(max_focus, mPlayerFocus + resource_reward);
 		}
 	}
