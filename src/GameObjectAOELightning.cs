@@ -17,8 +17,8 @@ public class GameObjectAOELightning : GameObjectDefaultProjectile
         Transform core = mOwner.transform.FindChild("Core");
         Transform trail = (core != null) ? core.FindChild("ParticlesTrail") : null;
         ProjectileCollisionBehaviour behaviour = (trail != null) ? trail.GetComponent<ProjectileCollisionBehaviour>() : null;
-        // Once the trail has hit something, further collisions are ignored.
-        if (behaviour != null && behaviour.HasCollided)
+        // Until the trail has hit something, collisions are ignored.
+        if (behaviour != null && !behaviour.HasCollided)
         {
             return false;
         }
