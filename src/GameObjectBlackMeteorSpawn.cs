@@ -60,7 +60,7 @@ public class GameObjectBlackMeteorSpawn : GameObjectDefaultProjectile
                     // Calculate rotation
                     Vector3 new_delta = MainGameCamera.AvatarGetPosition() - mSpawnPosition;
                     // Angle measured from the spawn point toward the avatar on the XZ plane.
-                    float new_rotation = Mathf.Atan2(new_delta.z, new_delta.x) * Mathf.Rad2Deg;
+                    float new_rotation = Mathf.Atan2(new_delta.x, new_delta.z) * Mathf.Rad2Deg;
 
                     SceneObject spawned_object = GameManager.Instance.CreateCreature(mCreatureType, mCreatureElementType,
                         mSpawnPosition, Quaternion.AngleAxis(new_rotation, Vector3.up), mScale, mAttackPercent);
