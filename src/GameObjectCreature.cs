@@ -1123,7 +1123,10 @@ public class GameObjectCreature : SceneObject
 	{
 		mPathSearchRequired = true;
 		mPathDestination = Vector3.zero;
-		mPath.ClearCorners();
+		if (mPath != null)
+		{
+			mPath.ClearCorners();
+		}
 		mPathIndex = 0;
 		mPathOnMesh = false;
 		mForcePathOnMeshTimer = 0f;
