@@ -104,9 +104,8 @@ public class GameObjectDefaultProjectile : GameObjectSpellProjectile
 
             // This assumes the effect target object exists whenever auto targeting is set.
             mEffectTargetObject.transform.position = mEffectTargetObject.transform.position + delta;
-            // Stores the effect's position, not the target's, so the next step's delta also
-            // includes any lag from earlier steps.
-            mAutoTargetLastPosition = mEffectTargetObject.transform.position;
+            // Stores the target's position so the next step's delta covers only its new movement.
+            mAutoTargetLastPosition = target_position;
         }
 
         if (HasCollided)
