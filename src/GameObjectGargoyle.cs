@@ -285,6 +285,14 @@ public class GameObjectGargoyle : GameObjectBird
     {
       mActiveGargoyleList.Remove( this );
     }
+    if( mGargoylePathLeft == this )
+    {
+      mGargoylePathLeft = null;
+    }
+    if( mGargoylePathRight == this )
+    {
+      mGargoylePathRight = null;
+    }
     base.Destroy();
   }
 
