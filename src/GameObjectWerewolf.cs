@@ -440,9 +440,9 @@ public class GameObjectWerewolf : GameObjectCreature
 
         if (mFirePitObject != null)
         {
-            // mFirePitObject is not set to null here, so the werewolves still see the old
-            // reference.
+            // mFirePitObject is cleared here, so the werewolves fall back to the base behaviour.
             GameManager.Instance.DestroyObject(mFirePitObject);
+            mFirePitObject = null;
         }
     }
 
