@@ -206,6 +206,9 @@ public class ProfileManager
     if (index < 0 || index >= 64)
       return;
 
+    if (mCurrentProfile == null)
+      return;
+
     if (index >= 0 && index < 32)
     {
       // The & 31 keeps the shift count within 0 to 31 for a 32-bit int. The range check above
@@ -224,6 +227,9 @@ public class ProfileManager
   public static void UnsetToolTipsIndex(int index)
   {
     if (index < 0 || index >= 64)
+      return;
+
+    if (mCurrentProfile == null)
       return;
 
     if (index >= 0 && index < 32)
