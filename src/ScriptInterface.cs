@@ -114,13 +114,13 @@ public class ScriptInterface
 			
 			string command;
 			
-			// Lines are split on '\r'. A following '\n' stays at the front of the next line and is
-			// stripped by Trim.
-			int index = mScriptText.IndexOf('\r');
+			// Lines are split on '\r', '\n' or "\r\n".
+			int index = mScriptText.IndexOfAny(new char[] { '\r', '\n' });
 			if (index >= 0)
 			{
 				command = mScriptText.Substring(0, index).Trim();
-				mScriptText = mScriptText.Substring(index + 1);
+				int skip = (mScriptText[index] == '\r' && index + 1 < mScriptText.Length && mScriptText[index + 1] == '\n') ? 2 : 1;
+				mScriptText = mScriptText.Substring(index + skip);
 			}
 			else
 			{
