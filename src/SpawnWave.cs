@@ -153,7 +153,8 @@ public class SpawnWave
 		
 		while (mRemainingSpawnCount > 0)
 		{
-			if (Spawn(initial_spawn && mSpawnOnLevelStart))
+			bool spawned = Spawn(initial_spawn && mSpawnOnLevelStart);
+			if (spawned)
 			{
 				mRemainingSpawnCount--;
 				SpawnWaveManager.mLastSpawnTime = DebugDraw.GetSystemTime();
@@ -166,7 +167,7 @@ public class SpawnWave
 			mSpawnTimer = UnityEngine.Random.Range(2.0f, 5.0f);
 
 			// hack!  Only spawn once when spawning on level start
-			if (!initial_spawn || !mSpawnOnLevelStart)
+			if (!initial_spawn || !mSpawnOnLevelStart || !spawned)
 				break;
 		}
 		
