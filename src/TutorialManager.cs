@@ -13,6 +13,7 @@ public class SequenceDemo
 		public float								mLength;						// Length of the line
 		public float								mDuration;						// Duration of the event in Seconds
 		public string								mText;							// Text to display during the Demo
+		public bool									mToTarget;						// Swipe aimed at the target each run
 
 		// Constructor: DemoEvent
 		public DemoEvent(InputManager.eGestureType type, Vector3 start_pos, float angle, float length, float duration, string text)
@@ -20,8 +21,9 @@ public class SequenceDemo
 			mType = type;
 			mStartPos = start_pos;
 			// Degrees become radians here. AddEventSwipeToTarget passes -1 degrees, and Update
-			// treats any swipe whose stored angle is below zero as a swipe to the target, so
+			// treats any swipe whose given angle is below zero as a swipe to the target, so
 			// ordinary swipes must use angles of 0 or more (180 and 270 are used).
+			mToTarget = (type == InputManager.eGestureType.eSwipe && angle < 0.0f);
 			mAngle = angle * Mathf.Deg2Rad;
 			mLength = length;
 			mDuration = duration;
@@ -187,7 +189,7 @@ public class SequenceDemo
 				
 				// Special Event, Calculate Angle and Length to Target 
 				if(mEventList[mActiveIndex].mType == InputManager.eGestureType.eSwipe &&
-				   mEventList[mActiveIndex].mAngle < 0.0f)
+				   mEventList[mActiveIndex].mToTarget)
 				{
 					// start_pos is passed by ref and is the search origin. A return of 100000000
 					// means no target was found, and the test below depends on that exact value.
@@ -712,7 +714,7 @@ public class Tutorial_FrostSurge : TutorialDemo
 		Vector3 right_target = InputManager.ScreenVector3(80.0f / 100.0f, 50.0f / 100.0f);
 		
 		// Use the default
-		InitializeLeftRight(5, left_cast, left_target, right_cast, right_target);
+		InitializeLeftRight(6, left_cast, left_target, right_cast, right_target);
 	}
 }
 
