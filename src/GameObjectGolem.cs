@@ -412,9 +412,9 @@ public class GameObjectGolem : GameObjectCreature
 
                         // Determine which angle the golem should face.
                         Vector3 avatar_dir = MainGameCamera.AvatarGetPosition() - mOwner.transform.position;
-                        // The angle is measured from the x axis in the XZ plane, then used as a
+                        // The angle is measured from the z axis toward x in the XZ plane, then used as a
                         // rotation about up.
-                        float angle = Mathf.Atan2(avatar_dir.z, avatar_dir.x) * Mathf.Rad2Deg;
+                        float angle = Mathf.Atan2(avatar_dir.x, avatar_dir.z) * Mathf.Rad2Deg;
 
                         // Create new creature.
                         GameObjectGolem golem_creature = GameManager.Instance.CreateCreature(

@@ -302,7 +302,7 @@ public class SpawnWave
 														     (GameManager.Instance.GetActiveCamera().transform.position - spawn_point);
 			
 			// The creature is turned to face the avatar, or the camera when the avatar is hidden.
-			float angle = (Mathf.Atan2(dir.z, dir.x) * 180 / Mathf.PI);
+			float angle = (Mathf.Atan2(dir.x, dir.z) * 180 / Mathf.PI);
 			
 			SceneObject creature = GameManager.Instance.CreateCreature(mCreatureType, mElementType, spawn_point, Quaternion.AngleAxis(angle, Vector3.up), scale, mAttackPercent);
 			
