@@ -27,7 +27,7 @@ using UnityEngine;
       Vector3 left_end_pos = InputManager.ScreenVector3(0.4f, 0.5f);
       Vector3 right_start_pos = InputManager.ScreenVector3(0.6f, 0.4f);
       Vector3 right_end_pos = InputManager.ScreenVector3(0.8f, 0.5f);
-      // FireBall passes 3 where the longer spells pass 5.
+      // The index of the swipe to the target: 3 here, 5 for FireBolt and FireStorm, 6 for FireMeteor.
       InitializeUp(3, left_start_pos, left_end_pos, right_start_pos, right_end_pos);
     }
   }
@@ -131,7 +131,7 @@ using UnityEngine;
       Vector3 left_end_pos = InputManager.ScreenVector3(0.4f, 0.5f);
       Vector3 right_start_pos = InputManager.ScreenVector3(0.6f, 0.4f);
       Vector3 right_end_pos = InputManager.ScreenVector3(0.8f, 0.5f);
-      InitializeUp(5, left_start_pos, left_end_pos, right_start_pos, right_end_pos);
+      InitializeUp(6, left_start_pos, left_end_pos, right_start_pos, right_end_pos);
     }
   }
 

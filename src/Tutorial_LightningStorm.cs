@@ -41,7 +41,7 @@ using UnityEngine;
       Vector3 left_end_pos = InputManager.ScreenVector3(0.4f, 0.5f);
       Vector3 right_start_pos = InputManager.ScreenVector3(0.6f, 0.6f);
       Vector3 right_end_pos = InputManager.ScreenVector3(0.8f, 0.5f);
-      // The 5 passed here matches the other multi-step spells; FireBall alone passes 3.
-      InitializeDown(5, left_start_pos, left_end_pos, right_start_pos, right_end_pos);
+      // Event 6 is the swipe to the target, after the double loop.
+      InitializeDown(6, left_start_pos, left_end_pos, right_start_pos, right_end_pos);
     }
   }
