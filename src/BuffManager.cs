@@ -19,7 +19,7 @@ public class BuffManager
 
 	/// <summary>
 	/// A timed effect on one target. With mRepeatCount &gt; 0 it ticks once per mDuration,
-	/// repeat_count + 1 times. With 0 it lasts one duration and then expires.
+	/// repeat_count times. With 0 it lasts one duration and then expires.
 	/// </summary>
 	public class Buff
 	{
@@ -76,8 +76,8 @@ public class BuffManager
 			bool was_active = (mTimeRemaining > 0.0f);
 			mTimeRemaining -= Time.deltaTime;
 			// Only a countdown that was running can trigger damage. The zero-start tick of a
-			// repeating buff therefore never deals damage. Example: repeat 2, duration 1 gives 3
-			// damage ticks, about 1 second apart.
+			// repeating buff therefore never deals damage, and it uses up one repeat. Example: repeat 3,
+			// duration 1 gives 3 damage ticks, about 1 second apart, as the DoT callers expect.
 			bool time_expired = was_active && (mTimeRemaining <= 0.0f);
 
 			if ( mTimeRemaining <= 0.0f )
