@@ -17,6 +17,7 @@ public static class Game
     ToolTipManager.mToolTipList = null;
     ToolTipManager.mCurrentToolTip = null;
     GameManager.mAnnouncementQueue.Clear();
+    ConquestRoomObject.mCreatureDictionary.Clear();   // the creature profiles come with the conquest room's script
     MainMenuObject.mNextCampaignCreature = MainMenuObject.mNextChallengeCreature = MainMenuObject.mNextSurvivalCreature = null;
     typeof(ProfileManager).GetField("mCurrentProfile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     GameHost host = new GameHost();

@@ -83,6 +83,21 @@ public class PlayTests
   }
 
   [Fact]
+  public void ALevelStartWaveWithMoreCreaturesThanFreeSpawnPointsSpawnsWhatFitsAndPlayGoesOn()
+  {
+    BeginFirstMission("Crowded");
+    foreach (string line in new[] { "AddSpawnPointSet('Den')", "AddSpawnPoint('Den', 0, 0, 40)",
+                                    "AddSpawnWave('Pack', 'Spider', 'Fire', 'Den', 3, 0, 3, '')", "ActivateSpawnWave('Pack', true)" })
+    {
+      Assert.True(ScriptInterface.ExecCommand(line));
+    }
+    // the first creature takes the one point; the others wait for their timer instead of retrying it for ever
+    bool success = false;
+    Assert.True(System.Threading.Tasks.Task.Run(() => SpawnWaveManager.Update(ref success, true)).Wait(10000));
+    Assert.Single(SpawnWaveManager.FindSpawnWave("Pack").mSpawnedList);
+  }
+
+  [Fact]
   public void TheKillLimitEndsTheMissionAndTheResultsPayTheReward()
   {
     GameHost host = BeginFirstMission("Winner");
@@ -132,6 +147,13 @@ public class PlayTests
     Assert.Equal(0.0f, ProfileManager.GetElementProfile(GameManager.eElementType.Ice).mElementXP);
     Assert.Equal(0, ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Spider));
     Assert.Equal(0, ProfileManager.GetCurrentProfile().GetLastMission(GameManager.eCreatureType.Spider));
+
+    // the next briefing shows its reward again, though a failure against a creature with no hint hid it
+    host.Do("click ButtonLoadMainMenu");
+    Game.CloseTips(host);
+    host.Do("click ButtomMainMenuCampaign");
+    Assert.Equal("fe_briefing", Application.loadedLevelName);
+    Assert.True(GameObject.Find("MissionBriefGroup").transform.Find("MissionContent/Panel/ScrollView/Details/Reward").gameObject.activeSelf);
   }
 
   [Fact]

@@ -44,5 +44,10 @@ public class ScriptInterfaceTests
     }
     Assert.Equal("Print Yay: 5", Debug.mLogHistory[Debug.mLogHistory.Count - 1]);
     Assert.Equal(size, GameManager.mWorldEffectsSize);
+    // a script saved with bare line feeds runs line by line, as one with "\r\n" does
+    int logged = Debug.mLogHistory.Count;
+    typeof(ScriptInterface).GetField("mScriptText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "TestFunction(7)\nTestFunction(8)\n");
+    ScriptInterface.ProcessScript();
+    Assert.Equal(new[] { "Print Yay: 7", "Print Yay: 8" }, Debug.mLogHistory.GetRange(logged, Debug.mLogHistory.Count - logged));
   }
 }
