@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The spellforge and the spell chambers: unlocking and upgrading spells (issue 10).</summary>
+/// <summary>The spellforge and the spell chambers: unlocking and upgrading spells.</summary>
 [Collection("game")]
 public class ChamberTests
 {

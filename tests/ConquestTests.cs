@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The conquest room: creature profiles, stars from kill counts, the selected creature (issue 10).</summary>
+/// <summary>The conquest room: creature profiles, stars from kill counts, the selected creature.</summary>
 [Collection("game")]
 public class ConquestTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>LevelManager's progression rules (issue 5).</summary>
+/// <summary>LevelManager's progression rules.</summary>
 [Collection("game")]
 public class LevelManagerTests
 {

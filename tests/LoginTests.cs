@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 13: the log-in checks, the profile script commands and the adjustment keys, through the start.
+// The log-in checks, the profile script commands and the adjustment keys, through the start.
 // Each test uses its own player names: ProfileManager keeps its current profile from run to run in one process.
 [Collection("game")]
 public class LoginTests

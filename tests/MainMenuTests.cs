@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The realm main menus, choosing a mission, the briefing and results rooms, and the portals (issue 8).
+// The realm main menus, choosing a mission, the briefing and results rooms, and the portals.
 [Collection("game")]
 public class MainMenuTests
 {

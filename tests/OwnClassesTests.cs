@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The project's own BezierPathManager, through the game's code (issue 7; SecurityPlayerPrefs: StartTests).</summary>
+/// <summary>The project's own BezierPathManager, through the game's code (SecurityPlayerPrefs: StartTests).</summary>
 [Collection("game")]
 public class OwnClassesTests
 {

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Playing a mission: waves and creatures, level end and rewards (issue 9, jobs 1 and 5).</summary>
+/// <summary>Playing a mission: waves and creatures, level end and rewards.</summary>
 [Collection("game")]
 public class PlayTests
 {

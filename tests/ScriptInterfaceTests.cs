@@ -5,7 +5,7 @@ using Xunit;
 [CollectionDefinition("game", DisableParallelization = true)]
 public class GameCollection { }
 
-/// <summary>The level scripts and the [ScriptFunction] commands they call (job 18).</summary>
+/// <summary>The level scripts and the [ScriptFunction] commands they call.</summary>
 [Collection("game")]
 public class ScriptInterfaceTests
 {

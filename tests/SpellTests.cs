@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Casting by gesture, hits and damage, consumables (issue 9, jobs 2 to 4).</summary>
+/// <summary>Casting by gesture, hits and damage, consumables.</summary>
 [Collection("game")]
 public class SpellTests
 {
