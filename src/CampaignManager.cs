@@ -684,9 +684,9 @@ public class CampaignManager
 		campaign.mCreatureSpeedModifier = 0.9f;
 		campaign.mCustomScaleMin = 0.7f;
 		campaign.mCustomScaleMax = 0.7f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Fungoid);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Fungoid);
 		// Boss scale grows 0.15 per previous kill, capped at +2: 5 kills give 2.5 + 0.75 = 3.25.
-		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomAttackPercent = 1.0f;
 		campaign.mCustomSpawnCount = 2;
 		campaign.mCustomRespawnCount = 0;
@@ -730,8 +730,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "BarghestSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Lightning);
 		campaign.mCreatureSpeedModifier = 2.0f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Barghest);
-		campaign.mCampaignScale = 3.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Barghest);
+		campaign.mCampaignScale = 3.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.6f;
 		campaign.mCustomScaleMax = 0.6f;
 		campaign.mCustomSpawnCount = 2;
@@ -754,8 +754,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "AllosaurusSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.None);
 		campaign.mCreatureSpeedModifier = 0.45f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.AllosaurusBoss);
-		campaign.mCampaignScale = 4f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.AllosaurusBoss);
+		campaign.mCampaignScale = 4f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomAttackPercent = 1.0f;
 		campaign.mCustomScaleMin = 0.8f;
 		campaign.mCustomScaleMax = 0.8f;
@@ -786,8 +786,8 @@ public class CampaignManager
 		campaign.mElementTypes.Add(GameManager.eElementType.Lightning);
 		campaign.mCreatureSpeedModifier = 2.0f;
 		campaign.mTimeLimit = 180.0f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Werewolf);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Werewolf);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.5f;
 		campaign.mCustomScaleMax = 0.5f;
 		campaign.mCustomSpawnCount = 3;
@@ -812,8 +812,8 @@ public class CampaignManager
 		campaign.mCreatureType = GameManager.eCreatureType.Golem;
 		campaign.mCustomSpawnWave = "GolemSpawns";
 		campaign.mCreatureSpeedModifier = 0.6f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Golem);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Golem);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.7f;
 		campaign.mCustomScaleMax = 0.7f;
 		campaign.mCustomAttackPercent = 1.0f;
@@ -876,8 +876,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "DragonSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Fire);
 		campaign.mCreatureSpeedModifier = 0.75f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Dragon);
-		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Dragon);
+		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 1.0f;
 		campaign.mCustomScaleMax = 1.0f;
 		campaign.mCustomSpawnCount = 1;
@@ -890,7 +890,7 @@ public class CampaignManager
 
 		// Only the first Dragon kill pays 2.5 times crystals and runs the Dragon success script in
 		// place of the realm unlock script, even when is_realm_unlock is true.
-		if (build_defend_count == 0)
+		if (kill_count == 0)
 		{
 			campaign.mRewardCrystals = (int)(ConquestRoomObject.GetRewardCrystals(campaign.mCreatureType) * 2.5f);
 			campaign.mOnSuccessCommand = "OnDragonCampaignSuccess();";
@@ -906,8 +906,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "GargoyleSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Fire);
 		campaign.mCreatureSpeedModifier = 1.5f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Gargoyle);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Gargoyle);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		// Replaces the kill-scaled value above, so Gargoyle scale is always 3.
 		campaign.mCampaignScale = 3f;	//Special case, no testing done to see what better numbers are yet
 		campaign.mCustomScaleMin = 0.6f;
@@ -1147,8 +1147,8 @@ public class CampaignManager
 			// negative.
 			if (mission_average < 0)
 			{
-				float sqrt_avg = 1.0f + (0.015f * mission_average);
-				global_speed_multiple *= sqrt_avg;
+				float average_factor = 1.0f + (0.015f * mission_average);
+				global_speed_multiple *= average_factor;
 			}
 
             creature_modifier *= global_speed_multiple;

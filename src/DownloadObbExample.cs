@@ -18,8 +18,8 @@ public class DownloadObbExample : MonoBehaviour
     }
 
     // Outside release builds no download happens and the file is simply marked as present.
-    bool kTurnOffObbDownload = SplashObject.kReleaseBuild && !SplashObject.mOBBDownloaded;
-    if (!kTurnOffObbDownload)
+    bool obb_download_needed = SplashObject.kReleaseBuild && !SplashObject.mOBBDownloaded;
+    if (!obb_download_needed)
     {
       SplashObject.mOBBDownloaded = true;
       return;

@@ -131,10 +131,10 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
 
             Vector3 new_target = obj.mPosition + direction * displacement_amount;
 
-            float transition_speed = displacement_amount / 4f;
-            // Arc height is a quarter of the distance. The speed is also scaled from the distance,
-            // so the flight time stays fixed.
-            obj.InitializeAirTransition(new_target, displacement_amount * 0.25f, transition_speed);
+            float transition_duration = displacement_amount / 4f;
+            // Arc height and flight time are each a quarter of the distance, so the speed stays
+            // fixed.
+            obj.InitializeAirTransition(new_target, displacement_amount * 0.25f, transition_duration);
         }
     }
 }

@@ -145,14 +145,14 @@ public class GameObjectBear : GameObjectCreature
 		// audio getters return.
 		if(AudioManager.IsCreatureLoaded(GameManager.eCreatureType.Bear) == false)
 		{
-			List<AudioManager.eAudioID> AudioIdSheet = new List<AudioManager.eAudioID>();
-			AudioIdSheet.AddRange(mAudioIdleList);
-			AudioIdSheet.AddRange(mAudioTauntList);
-			AudioIdSheet.AddRange(mAudioAttackList);
-			AudioIdSheet.AddRange(mAudioHitList);
-			AudioIdSheet.AddRange(mAudioDeathList);
+			List<AudioManager.eAudioID> audio_list = new List<AudioManager.eAudioID>();
+			audio_list.AddRange(mAudioIdleList);
+			audio_list.AddRange(mAudioTauntList);
+			audio_list.AddRange(mAudioAttackList);
+			audio_list.AddRange(mAudioHitList);
+			audio_list.AddRange(mAudioDeathList);
 
-			AudioManager.LoadCreatureAudio(GameManager.eCreatureType.Bear, AudioIdSheet);
+			AudioManager.LoadCreatureAudio(GameManager.eCreatureType.Bear, audio_list);
 		}
 	}
 

@@ -556,9 +556,9 @@ public class GameObjectVampireBat : GameObjectBird
     /// </summary>
     private bool InitializeLanding()
     {
-        Vector3 foo;
+        Vector3 pos_dest;
         Vector3 dir_dest;
-        mFlightPath.GetPositionDirection(0.85f, out foo, out dir_dest);
+        mFlightPath.GetPositionDirection(0.85f, out pos_dest, out dir_dest);
         Vector3 player_dir = GameManager.Instance.GetActiveCamera().transform.forward;
 
         mLandingPosition = mFlightPath.mControlPoints[3];

@@ -1390,12 +1390,12 @@ public class InputManager
     /// </summary>
     public static float ScreenDist(float lengthPercent)
     {
-        int hi = Screen.width;
+        int short_side = Screen.width;
         if(Screen.height < Screen.width)
         {
-            hi = Screen.height;
+            short_side = Screen.height;
         }
-        return hi*lengthPercent;
+        return short_side*lengthPercent;
     }
 
     public static float WidthPercent(float percent)

@@ -1008,23 +1008,23 @@ public class ProjectileManager
 
     public static SceneObject CreateLightningStrike(Vector3 position, Vector3 destination, float strength, SceneObject obj_targeted, float accuracy_pct)
     {
-        UnityEngine.Object lightning_ball = CacheManager.GetPrefab(CacheManager.ePrefabID.Lightning_Strike);
+        UnityEngine.Object lightning_strike = CacheManager.GetPrefab(CacheManager.ePrefabID.Lightning_Strike);
         Vector3 move_dir = Vector3.up;
         // The strike starts 6 units above the destination and falls straight down.
         Vector3 start_destination = destination + (Vector3.up * 6.0f);
-        GameObject lightning_ball_obj = GameObject.Instantiate(lightning_ball, start_destination, Quaternion.AngleAxis(0, move_dir)) as GameObject;
-        EffectSettings effectSettingsComponent = lightning_ball_obj.GetComponent<EffectSettings>();
+        GameObject lightning_strike_obj = GameObject.Instantiate(lightning_strike, start_destination, Quaternion.AngleAxis(0, move_dir)) as GameObject;
+        EffectSettings effectSettingsComponent = lightning_strike_obj.GetComponent<EffectSettings>();
         GameObject destination_psuedo_object = new GameObject();
         destination_psuedo_object.transform.position = destination + (Vector3.up * 0.25f);//0.25f so the strike's glow and lightning visual match on the ground
         effectSettingsComponent.Target = destination_psuedo_object;
         effectSettingsComponent.EffectRadius = 5.0f;
-        lightning_ball_obj.transform.position = destination + (Vector3.up * 6.0f);
-        lightning_ball_obj.transform.rotation = Quaternion.AngleAxis(0, move_dir);
+        lightning_strike_obj.transform.position = destination + (Vector3.up * 6.0f);
+        lightning_strike_obj.transform.rotation = Quaternion.AngleAxis(0, move_dir);
 
         if (GameManager.mWorldEffectsSize != 1.0f)
         {
             //Scale the particle systems attached to the parent
-            Transform lightning_strike_core = lightning_ball_obj.transform.FindChild("Core");
+            Transform lightning_strike_core = lightning_strike_obj.transform.FindChild("Core");
             LineRenderer lightning_strike_core_renderer = (lightning_strike_core != null) ? lightning_strike_core.GetComponent<LineRenderer>() : null;
             if (lightning_strike_core_renderer != null)
             {
@@ -1033,14 +1033,14 @@ public class ProjectileManager
                 lightning_strike_core_renderer.SetWidth(2.0f*GameManager.mWorldEffectsSize, 2.0f*GameManager.mWorldEffectsSize);
             }
 
-            ScaleParticleEffect(lightning_ball_obj.transform, "Particles", GameManager.mWorldEffectsSize);
-            ScaleParticleEffect(lightning_ball_obj.transform, "StartGlow", GameManager.mWorldEffectsSize);
-            ScaleParticleEffect(lightning_ball_obj.transform, "HitGlow", GameManager.mWorldEffectsSize);
-            ScaleParticleEffect(lightning_ball_obj.transform, "Lightning", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(lightning_strike_obj.transform, "Particles", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(lightning_strike_obj.transform, "StartGlow", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(lightning_strike_obj.transform, "HitGlow", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(lightning_strike_obj.transform, "Lightning", GameManager.mWorldEffectsSize);
 
         }
 
-        GameObjectLightningStrike new_projectile = new GameObjectLightningStrike(lightning_ball_obj, destination_psuedo_object, GameManager.eElementType.Lightning);
+        GameObjectLightningStrike new_projectile = new GameObjectLightningStrike(lightning_strike_obj, destination_psuedo_object, GameManager.eElementType.Lightning);
         new_projectile.Initialize(position, destination, strength, false, obj_targeted, accuracy_pct);
         if (obj_targeted != null)
         {
@@ -1245,7 +1245,7 @@ public class ProjectileManager
 
     public static SceneObject CreateFireMeteor(Vector3 position, Vector3 destination, float strength, SceneObject obj_targeted, float accuracy_pct)
     {
-        UnityEngine.Object fire_storm = CacheManager.GetPrefab(CacheManager.ePrefabID.Fire_Meteor);
+        UnityEngine.Object fire_meteor = CacheManager.GetPrefab(CacheManager.ePrefabID.Fire_Meteor);
         Vector3 end_pos = destination;
         // The meteor lands on the ground under the destination, not at the aimed height.
         GameManager.GetGroundPosition(ref end_pos);
@@ -1258,8 +1258,8 @@ public class ProjectileManager
 
         Vector3 move_dir = Vector3.up;
 
-        GameObject fire_storm_obj = GameObject.Instantiate(fire_storm, start_pos, Quaternion.AngleAxis(0, move_dir)) as GameObject;
-        EffectSettings effectSettingsComponent = fire_storm_obj.GetComponent<EffectSettings>();
+        GameObject fire_meteor_obj = GameObject.Instantiate(fire_meteor, start_pos, Quaternion.AngleAxis(0, move_dir)) as GameObject;
+        EffectSettings effectSettingsComponent = fire_meteor_obj.GetComponent<EffectSettings>();
         GameObject destination_psuedo_object = new GameObject();
         destination_psuedo_object.transform.position = end_pos;
         effectSettingsComponent.Target = destination_psuedo_object;
@@ -1268,11 +1268,11 @@ public class ProjectileManager
         if (GameManager.mWorldEffectsRadius != 1.0f)
         {
             //Scale the particle systems attached to the parent
-            ScaleParticleEffect(fire_storm_obj.transform, "Core", GameManager.mWorldEffectsSize);
-            ScaleParticleEffect(fire_storm_obj.transform, "Explosion", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(fire_meteor_obj.transform, "Core", GameManager.mWorldEffectsSize);
+            ScaleParticleEffect(fire_meteor_obj.transform, "Explosion", GameManager.mWorldEffectsSize);
         }
 
-        GameObjectAOEFireMeteor new_projectile = new GameObjectAOEFireMeteor(fire_storm_obj, destination_psuedo_object, GameManager.eElementType.Fire);
+        GameObjectAOEFireMeteor new_projectile = new GameObjectAOEFireMeteor(fire_meteor_obj, destination_psuedo_object, GameManager.eElementType.Fire);
         // The impact point passed in is the grounded end_pos, while the start argument is the
         // caster position, not start_pos.
         new_projectile.Initialize(position, end_pos, strength, false, obj_targeted, accuracy_pct);
@@ -1364,25 +1364,25 @@ public class ProjectileManager
 
     public static SceneObject CreateConsumableProjection(Vector3 position, Vector3 destination, float strength)
     {
-        UnityEngine.Object last_stand = CacheManager.GetPrefab(CacheManager.ePrefabID.Consumable_Projection);
+        UnityEngine.Object projection = CacheManager.GetPrefab(CacheManager.ePrefabID.Consumable_Projection);
         // Spawned at the destination rather than the caster position.
-        GameObject last_stand_obj = GameObject.Instantiate(last_stand, destination, Quaternion.AngleAxis(0, Vector3.up)) as GameObject;
-        EffectSettings effectSettingsComponent = last_stand_obj.GetComponent<EffectSettings>();
+        GameObject projection_obj = GameObject.Instantiate(projection, destination, Quaternion.AngleAxis(0, Vector3.up)) as GameObject;
+        EffectSettings effectSettingsComponent = projection_obj.GetComponent<EffectSettings>();
         GameObject destination_psuedo_object = new GameObject();
         destination_psuedo_object.transform.position = destination;
         effectSettingsComponent.Target = destination_psuedo_object;
         effectSettingsComponent.EffectRadius = 0.0f;
-        last_stand_obj.transform.position = destination;
-        last_stand_obj.transform.rotation = Quaternion.AngleAxis(0, Vector3.up);
+        projection_obj.transform.position = destination;
+        projection_obj.transform.rotation = Quaternion.AngleAxis(0, Vector3.up);
 
         if (GameManager.mWorldEffectsSize != 1.0f)
         {
             //Scale the particle systems attached to the parent
             float scalar = GameManager.mWorldEffectsSize * 2.5f;
-            ScaleParticleEffect(last_stand_obj.transform, "Distortion", scalar);
+            ScaleParticleEffect(projection_obj.transform, "Distortion", scalar);
         }
 
-        GameConsumableProjection new_projectile = new GameConsumableProjection(last_stand_obj, destination_psuedo_object);
+        GameConsumableProjection new_projectile = new GameConsumableProjection(projection_obj, destination_psuedo_object);
         new_projectile.Initialize(position, destination, strength, false, null, 0.0f);
         AudioManager.PlayEffect(AudioManager.eAudioID.HUD_Spell_Projection, 1.0f, false, true);
 
@@ -1391,34 +1391,34 @@ public class ProjectileManager
 
     public static SceneObject CreateConsumableHaste(Vector3 position, Vector3 destination, float strength)
     {
-        UnityEngine.Object last_stand = CacheManager.GetPrefab(CacheManager.ePrefabID.Consumable_Haste);
+        UnityEngine.Object haste = CacheManager.GetPrefab(CacheManager.ePrefabID.Consumable_Haste);
         Camera cam = GameManager.Instance.GetActiveCamera();
         Vector3 cam_dir = cam.transform.forward;
         cam_dir.y = 0;
         cam_dir.Normalize();
 
-        GameObject last_stand_obj = GameObject.Instantiate(last_stand, position, Quaternion.AngleAxis(0, cam_dir)) as GameObject;
-        EffectSettings effectSettingsComponent = last_stand_obj.GetComponent<EffectSettings>();
+        GameObject haste_obj = GameObject.Instantiate(haste, position, Quaternion.AngleAxis(0, cam_dir)) as GameObject;
+        EffectSettings effectSettingsComponent = haste_obj.GetComponent<EffectSettings>();
         GameObject destination_psuedo_object = new GameObject();
         // The target sits 1 unit ahead along the flattened camera forward.
         destination_psuedo_object.transform.position = position + (cam_dir * 1.0f);
         effectSettingsComponent.Target = destination_psuedo_object;
         effectSettingsComponent.EffectRadius = 0.0f;
-        last_stand_obj.transform.position = position;
-        last_stand_obj.transform.rotation = Quaternion.AngleAxis(0, cam_dir);
+        haste_obj.transform.position = position;
+        haste_obj.transform.rotation = Quaternion.AngleAxis(0, cam_dir);
         if (GameManager.mWorldEffectsSize != 1.0f)
         {
             //Scale the particle systems attached to the parent
             float scalar = GameManager.mWorldEffectsSize * 2.5f;
-            Transform atom = last_stand_obj.transform.FindChild("Atom");
+            Transform atom = haste_obj.transform.FindChild("Atom");
             // FindChild returns null when there is no "Atom" child, and this line dereferences it
             // without a check.
             atom.transform.localScale = new Vector3(scalar, scalar, scalar);
-            ScaleParticleEffect(last_stand_obj.transform, "Glow", scalar);
-            ScaleParticleEffect(last_stand_obj.transform, "Distortion", scalar);
+            ScaleParticleEffect(haste_obj.transform, "Glow", scalar);
+            ScaleParticleEffect(haste_obj.transform, "Distortion", scalar);
         }
 
-        GameConsumableHaste new_projectile = new GameConsumableHaste(last_stand_obj, destination_psuedo_object);
+        GameConsumableHaste new_projectile = new GameConsumableHaste(haste_obj, destination_psuedo_object);
         new_projectile.Initialize(position, destination, strength, false, null, 0.0f);
         AudioManager.PlayEffect(AudioManager.eAudioID.HUD_Spell_Haste, 1.0f, false, true);
 

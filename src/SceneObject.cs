@@ -70,7 +70,7 @@ public class SceneObject
 			
 			// The hitbox height/width ratio is clamped to 0.85..1.25. For a hitbox of (2, 3, 1),
 			// 1.5 clamps to 1.25, so the aim point is 3.75 up and 0.5 toward the camera.
-			float y_to_z = Mathf.Max(0.85f, Mathf.Min(1.25f, mHitBox.y / mHitBox.x));
+			float height_ratio = Mathf.Max(0.85f, Mathf.Min(1.25f, mHitBox.y / mHitBox.x));
 			
 			// Zero is treated as "never recorded" and falls back to the current transform.
 			if (mLastUpdatePosition == Vector3.zero)
@@ -81,7 +81,7 @@ public class SceneObject
 			cam_dir.Normalize();
 	
 			return mLastUpdatePosition +
-				Vector3.up * mHitBox.y * y_to_z +
+				Vector3.up * mHitBox.y * height_ratio +
    			   cam_dir * mHitBox.z * 0.5f;
 		}
 	}
@@ -90,14 +90,14 @@ public class SceneObject
 	{
 		get {
 			
-			float y_to_z = Mathf.Max(0.85f, Mathf.Min(1.25f, mHitBox.y / mHitBox.x));
+			float height_ratio = Mathf.Max(0.85f, Mathf.Min(1.25f, mHitBox.y / mHitBox.x));
 			
 			Vector3 cam_dir = GameManager.Instance.GetActiveCamera().transform.position - mOwner.transform.position;
 			cam_dir.y = 0;
 			cam_dir.Normalize();
 			
 			Vector3 cur_pos = mOwner.transform.position +
-				Vector3.up * mHitBox.y * y_to_z +
+				Vector3.up * mHitBox.y * height_ratio +
    			    cam_dir * mHitBox.z * 0.5f;
 			
 			return cur_pos; 

@@ -266,8 +266,8 @@ public class ScriptInterface
 	}
 	
 	[ScriptFunction("TestFunction")]
-	public static void TestFunction(int foo)
+	public static void TestFunction(int value)
 	{
-		Debug.Log("Print Yay: " + foo);
+		Debug.Log("Print Yay: " + value);
 	}
 }

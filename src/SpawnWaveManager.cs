@@ -135,7 +135,7 @@ public class SpawnWaveManager
         // (squared 225) can qualify. The farthest of them is chosen.
         float farthest_sqr_distance = FARTHEST_RADIUS * FARTHEST_RADIUS;
         SceneObject farthest_off_camera = null;
-        SpawnWave  first_found_off_camera = null;
+        SpawnWave  farthest_wave = null;
         
         // Look through the spawn wave objects and find one that hasn't been killed.
         foreach (SpawnWave current_wave in mSpawnWaveList.Values)
@@ -166,7 +166,7 @@ public class SpawnWaveManager
                 {
                     farthest_sqr_distance = distance;
                     farthest_off_camera = sceneobj;
-                    first_found_off_camera = current_wave;
+                    farthest_wave = current_wave;
                 }
             }
         }
@@ -176,7 +176,7 @@ public class SpawnWaveManager
             GameManager.Instance.DestroyObject(farthest_off_camera);
             // Giving the spawn back to the wave keeps its quota intact, so the recycled creature
             // is spawned again later.
-            first_found_off_camera.mRemainingSpawnCount++;
+            farthest_wave.mRemainingSpawnCount++;
         }
     }
     
@@ -195,8 +195,8 @@ public class SpawnWaveManager
 		fps_delta_index = (fps_delta_index + 1) % fps_deltas.Length;
 		
 		float total = 0;
-		for(int class_idx = 0; class_idx < fps_deltas.Length; class_idx++)
-			total += fps_deltas[class_idx];
+		for(int delta_idx = 0; delta_idx < fps_deltas.Length; delta_idx++)
+			total += fps_deltas[delta_idx];
 		float average = total / fps_deltas.Length;
         
 		// The FPS is the inverse of the mean delta. For example, a mean of 0.02 s gives 50 fps. A
@@ -681,14 +681,14 @@ public class SpawnWaveManager
 						// Crossing the flattened edge with up gives a horizontal perpendicular.
 						// Its side depends on point order: an edge running along +x gives +z.
 						// Reordering the points in the scene flips which way creatures are tossed.
-						Vector3 splinter_vector = Vector3.Cross(edge_vector, Vector3.up);
+						Vector3 toss_direction = Vector3.Cross(edge_vector, Vector3.up);
 						
 						// Move the point away from the edge along that direction and drop it onto the ground.
-						Vector3 splinter_start = line_segment_point + splinter_vector * 10.0f;
-						GameManager.GetGroundPosition(ref splinter_start);						
+						Vector3 toss_position = line_segment_point + toss_direction * 10.0f;
+						GameManager.GetGroundPosition(ref toss_position);						
 						
 						// Only apply this toss to one of several colliding edges.
-						return splinter_start;
+						return toss_position;
 					}
 
 					edge_start = edge_point;

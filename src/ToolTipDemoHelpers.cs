@@ -187,9 +187,9 @@ public class SpellPowerToolTip : ToolTipDemo
 
             //!bar Fill
             Transform spellPowerFillTransform = spellPowerIconTransform.transform.FindChild("Fill Area/Fill");
-            Color spellPowerFillTextCol = spellPowerFillTransform.GetComponent<Image>().color;
-            spellPowerFillTextCol.a = alpha;
-            spellPowerFillTransform.GetComponent<Image>().color = spellPowerFillTextCol;
+            Color spellPowerFillCol = spellPowerFillTransform.GetComponent<Image>().color;
+            spellPowerFillCol.a = alpha;
+            spellPowerFillTransform.GetComponent<Image>().color = spellPowerFillCol;
         }
     }
 }

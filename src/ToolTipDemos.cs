@@ -146,12 +146,12 @@ public class CameraPanToolTip : ToolTipDemo
 	{
 		base.Update();
 
-		float fov;
-		MainGameCamera.GetCurrentCameraFOV( out fov );
+		float camera_t;
+		MainGameCamera.GetCurrentCameraFOV( out camera_t );
 
 		// The out value is what gets compared here, and the return value is ignored. Below 0.3
 		// counts as having looked left, and above 0.7 counts as having looked right.
-		if (fov < 0.3f)
+		if (camera_t < 0.3f)
 		{
 			// Both flags stay set once reached, so the player can look to either side first. The
 			// step ends only after both sides have been reached during this activation.
@@ -160,7 +160,7 @@ public class CameraPanToolTip : ToolTipDemo
 			ToolTipManager.SetDescription( "Now look all the way to the right." );
 		}
 
-		if (fov > 0.7f)
+		if (camera_t > 0.7f)
 		{
 			mLookedRight = true;
 
@@ -203,8 +203,8 @@ public class CameraZoomToolTip : ToolTipDemo
 	{
 		base.Update();
 
-		float target_fov;
-		float fov = MainGameCamera.GetCurrentCameraFOV( out target_fov );
+		float camera_t;
+		float fov = MainGameCamera.GetCurrentCameraFOV( out camera_t );
 
 		// Unlike the pan step, this compares the returned value rather than the out value. Values
 		// from 40 to 70 change nothing, so the player has to push past both limits.

@@ -31,7 +31,7 @@ public class SequenceDemo
 		}
 	}
 
-	private int									mTestRequestID = -1;			// Active hint text request
+	private int									mTextRequestID = -1;			// Active hint text request
 
 	private int									mActiveIndex = -1;				// Curently Active Event Index
 	private float 								mEventStartTime = 0.0f;			// Time of the start of the Current Event
@@ -48,7 +48,7 @@ public class SequenceDemo
 		mProjectileName = name;
 		mProjectile = null;
 		mActiveIndex = -1;
-		mTestRequestID = -1;
+		mTextRequestID = -1;
 		mScreenEffect = null;
 	}
 
@@ -277,12 +277,12 @@ public class SequenceDemo
 
 			// The hint text request is cancelled and re-issued every frame, so the text follows
 			// the effect. It is dropped for events with no text.
-			DebugDraw.CancelRequest(mTestRequestID);
+			DebugDraw.CancelRequest(mTextRequestID);
 
 			if(ev.mText != null && ev.mText != string.Empty)
 			{
 				// Text
-				mTestRequestID = DebugDraw.WorldText(far_pos + Vector3.down * 0.1f, ev.mText, UIManager.mDefaultColor, 3.0f, 1.0f);
+				mTextRequestID = DebugDraw.WorldText(far_pos + Vector3.down * 0.1f, ev.mText, UIManager.mDefaultColor, 3.0f, 1.0f);
 			}
 		}
 
