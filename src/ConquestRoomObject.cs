@@ -368,7 +368,7 @@ public class ConquestRoomObject:MonoBehaviour
             }
 
             // Spider always counts as unlocked, even with no kills.
-            bool exception = (type == GameManager.eCreatureType.Spider);
+            bool always_unlocked = (type == GameManager.eCreatureType.Spider);
 
             Transform creature = details_transform.FindChild(string.Format("Creature{0}",count));
             
@@ -397,7 +397,7 @@ public class ConquestRoomObject:MonoBehaviour
             // or not.
             achievement_max += 3;
 
-            if (kill_count==0 && !exception && !SplashObject.mDebugCreaturesUnlocked)
+            if (kill_count==0 && !always_unlocked && !SplashObject.mDebugCreaturesUnlocked)
             {
                 Transform upgrade_level=creature.FindChild("UpgradeLevel");
 
@@ -644,7 +644,7 @@ public class ConquestRoomObject:MonoBehaviour
 
         // Aims at a point a quarter of the way across and up the screen. This ray is used only
         // when the briefing room has no stored creature position.
-        Ray mouse = camera.ScreenPointToRay(InputManager.ScreenVector3(0.25f,0.25f));    
+        Ray ray = camera.ScreenPointToRay(InputManager.ScreenVector3(0.25f,0.25f));    
         
         Vector3 contact_point = BriefingRoomObject.mCreaturePosition;
 
@@ -652,7 +652,7 @@ public class ConquestRoomObject:MonoBehaviour
 
         // Vector3.zero stands for "no position". If the ray hits nothing, no creature is spawned
         // and the previous one stays removed.
-        if (contact_point==Vector3.zero && Physics.Raycast(mouse,out raycast,100))
+        if (contact_point==Vector3.zero && Physics.Raycast(ray,out raycast,100))
         {
             contact_point=raycast.point;
         }
@@ -682,10 +682,10 @@ public class ConquestRoomObject:MonoBehaviour
 
                 Vector3 applied_move_dir=((GameObjectCreature)mConquestRoomCreature).ApplyMoveDirAdjust(move_dir);
 
-                Quaternion open = Quaternion.LookRotation(applied_move_dir,Vector3.up);
+                Quaternion target_rotation = Quaternion.LookRotation(applied_move_dir,Vector3.up);
 
                 // A step of 360 degrees reaches the target rotation at once.
-                mConquestRoomCreature.mOwner.transform.rotation=Quaternion.RotateTowards(mConquestRoomCreature.mOwner.transform.rotation,open,360);
+                mConquestRoomCreature.mOwner.transform.rotation=Quaternion.RotateTowards(mConquestRoomCreature.mOwner.transform.rotation,target_rotation,360);
 
                 ((GameObjectCreature)mConquestRoomCreature).SetBriefingRoomState(BriefingRoomObject.eCreatureState.Briefing,contact_point);
             }
@@ -705,9 +705,9 @@ public class ConquestRoomObject:MonoBehaviour
 
             Vector3 applied_move_dir=((GameObjectCreature)mConquestRoomCreature).ApplyMoveDirAdjust(face_dir);
 
-            Quaternion open = Quaternion.LookRotation(applied_move_dir,Vector3.up);
+            Quaternion target_rotation = Quaternion.LookRotation(applied_move_dir,Vector3.up);
 
-            mConquestRoomCreature.mOwner.transform.rotation=Quaternion.RotateTowards(mConquestRoomCreature.mOwner.transform.rotation,open,360);
+            mConquestRoomCreature.mOwner.transform.rotation=Quaternion.RotateTowards(mConquestRoomCreature.mOwner.transform.rotation,target_rotation,360);
         }
     }
 }

@@ -820,22 +820,22 @@ public class GameManager
 			float	update_distance = update_relative.magnitude;
 			Vector3	update_dir = update_relative.normalized;
 			float	dot_product = Vector3.Dot(projectile_path, update_dir);
-			Vector3	rejected_relative = projectile_path * update_distance * dot_product;
+			Vector3	projected_relative = projectile_path * update_distance * dot_product;
 			float	hit_margin = creature.mHitBox.z * 2.0f;
 			// Creatures projected beyond the spell's reach, plus twice their hitbox depth, are
 			// skipped.
-			if (rejected_relative.magnitude - hit_margin > spell_max_distance)
+			if (projected_relative.magnitude - hit_margin > spell_max_distance)
 			{
 				continue;
 			}
 			
-			Vector3	rejected_offset = update_relative - rejected_relative;
+			Vector3	rejected_offset = update_relative - projected_relative;
 			float	rejected_distance = rejected_offset.magnitude;
 			bool	factor_change = (projectile_type.mProjectileType == ProjectileManager.eProjectileType.FrostSurge || projectile_type.mProjectileType == ProjectileManager.eProjectileType.Projection);
-			float	max_angle_margin_in_degrees = 6.0f;
+			float	angle_margin_max_distance = 6.0f;
 			// The angular tolerance is 10° beyond 6 units and widens linearly to 40° at zero
 			// distance. For example, at 3 units it is 10 + 0.5 * 30 = 25°.
-			float	angle_margin_in_degrees = (update_distance > max_angle_margin_in_degrees) ? 10.0f : 10.0f + (1.0f - (update_distance / max_angle_margin_in_degrees)) * (40.0f - 10.0f);
+			float	angle_margin_in_degrees = (update_distance > angle_margin_max_distance) ? 10.0f : 10.0f + (1.0f - (update_distance / angle_margin_max_distance)) * (40.0f - 10.0f);
 			// FrostSurge and Projection never match by angle, so they can only select a target
 			// through the on-screen proximity check below.
 			bool	factor_position = !factor_change && (dot_product > 0.0f) && (rejected_distance < creature.mHitBox.x || dot_product > Mathf.Cos(angle_margin_in_degrees * Mathf.Deg2Rad) || update_distance < creature.mHitBox.z * 2.0f);
@@ -1174,8 +1174,8 @@ public class GameManager
 	{
 		if ((percent >= 0.0f) && (percent <= 1.0f))
 		{
-			float	max_health = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel);
-			mPlayerFocus = max_health * percent;
+			float	max_focus = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel);
+			mPlayerFocus = max_focus * percent;
 		}
 	}
 	
@@ -1208,12 +1208,12 @@ public class GameManager
 		float	max_focus = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel);
 		mPlayerFocus = Mathf.Min(max_focus, mPlayerFocus + (mPlayerFocusRechargeRate * Time.deltaTime * mPlayerFocusScalar) * SplashObject.mDebugGameTimeScale);
 		UIManager.HUDSetFocusBar(mPlayerFocus / max_focus);
-		ProjectileManager.ProjectileStats	arc_elemental = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.LightningArc];
-		ProfileManager.SpellProfile	arc_motp = ProfileManager.GetSpellProfile(arc_elemental);
-		bool show_motp_2 = arc_motp.mSpellUnlocked > 0;
-		arc_elemental = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.FireBall];
-		arc_motp = ProfileManager.GetSpellProfile(arc_elemental);
-		bool show_motp_3 = arc_motp.mSpellUnlocked > 0;
+		ProjectileManager.ProjectileStats	gate_spell_stats = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.LightningArc];
+		ProfileManager.SpellProfile	gate_spell_profile = ProfileManager.GetSpellProfile(gate_spell_stats);
+		bool lightning_unlocked = gate_spell_profile.mSpellUnlocked > 0;
+		gate_spell_stats = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.FireBall];
+		gate_spell_profile = ProfileManager.GetSpellProfile(gate_spell_stats);
+		bool fire_unlocked = gate_spell_profile.mSpellUnlocked > 0;
 		for (int element_type = (int )eElementType.None; element_type < (int)eElementType.DamageTypes; ++element_type)
 		{
 			mPlayerFocusCooldown[element_type] = Mathf.Max(0.0f, mPlayerFocusCooldown[element_type] - Time.deltaTime * mPlayerFocusScalar);
@@ -1224,7 +1224,7 @@ public class GameManager
 			{
 				// Outside the tutorial, the Lightning and Fire slots appear empty until their gate
 				// spells are unlocked.
-				if (element_type == 2 && !show_motp_2 || element_type == 3 && !show_motp_3)
+				if (element_type == 2 && !lightning_unlocked || element_type == 3 && !fire_unlocked)
 				{
 					percent = 0.0f;
 				}
@@ -1680,14 +1680,14 @@ public class GameManager
 			if (!count_timer)
 			{
 				// Debug survival:smoke test
-				bool disable_spawn = false;
+				bool disable_smoke_test = false;
 				// The debug smoke test, which kills the nearest creature each tick with a counter
 				// element, is disabled on crystal-reward missions.
 				if (MainMenuObject.mCurrentCampaignProfile != null && MainMenuObject.mCurrentCampaignProfile.mRewardCrystals > 0)
 				{
-					disable_spawn = true;
+					disable_smoke_test = true;
 				}
-				if (SplashObject.mDebugSmokeTest && !disable_spawn)
+				if (SplashObject.mDebugSmokeTest && !disable_smoke_test)
 				{
 					GameObjectCreature closest_creature = null;
 					float closest_distance = 100000000.0f;

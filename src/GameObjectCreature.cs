@@ -458,11 +458,11 @@ public class GameObjectCreature : SceneObject
 	}
 
 	//----------------------------------------------------------------//
-	public void SetDeathSequenceCreature(GameObjectCreature spider, float time_scale)
+	public void SetDeathSequenceCreature(GameObjectCreature creature, float time_scale)
 	{
 		// A negative time_scale only claims ownership of the death sequence without changing the
 		// time scale; re-claiming the same owner this way does nothing.
-		if (mDeathSequenceCreature == spider && time_scale < 0f)
+		if (mDeathSequenceCreature == creature && time_scale < 0f)
 			return;
 
 		// Only the current owner, or any caller while there is no owner, may change the death
@@ -470,7 +470,7 @@ public class GameObjectCreature : SceneObject
 		if (mDeathSequenceCreature != null && mDeathSequenceCreature != this)
 			return;
 
-		mDeathSequenceCreature = spider;
+		mDeathSequenceCreature = creature;
 		
 		float current_scale = GameManager.GetTargetTimeScale();
 		// SetTargetTimeScale is skipped when the scale would not change, e.g. when releasing with
@@ -680,8 +680,8 @@ public class GameObjectCreature : SceneObject
 			if (effect == true && mDestroyTimer <= kDestroyEffectTime)
 			{
 				// Play spawn-like animation
-				Vector3 end_pos = (MainGameCamera.AvatarGetPosition() - mOwner.transform.position).normalized;
-				Vector3 expl_pos = mOwner.transform.position + (end_pos * mHitBox.z);
+				Vector3 dir_to_avatar = (MainGameCamera.AvatarGetPosition() - mOwner.transform.position).normalized;
+				Vector3 expl_pos = mOwner.transform.position + (dir_to_avatar * mHitBox.z);
 				GameManager.GetGroundPosition(ref expl_pos);
 
 				SceneObject explosion = ProjectileManager.CreateBlackExplosion(expl_pos);
@@ -1340,15 +1340,15 @@ public class GameObjectCreature : SceneObject
 		Vector3 right_dir = Vector3.Cross(-dir, Vector3.down);
 		Vector3 target_dir = Vector3.zero;
 
-		Vector3 rrav_creature_dir = pos - MainGameCamera.AvatarGetPosition();
-		rrav_creature_dir.y = 0f;
-		rrav_creature_dir.Normalize();
+		Vector3 creature_dir = pos - MainGameCamera.AvatarGetPosition();
+		creature_dir.y = 0f;
+		creature_dir.Normalize();
 		if (mRunPastPlayer == true && mRunPastPlayerPosition != Vector3.zero)
 		{
 			// Check if we are behind the player from the camera's perspective
-			if ((Vector3.Dot(rrav_creature_dir, cam_forward) >= Mathf.Cos(75f * Mathf.Deg2Rad)) == true)
+			if ((Vector3.Dot(creature_dir, cam_forward) >= Mathf.Cos(75f * Mathf.Deg2Rad)) == true)
 			{
-				Vector3 diff = rrav_creature_dir;
+				Vector3 diff = creature_dir;
 
 				// Run to opposite side of diretion form player to get past them easily
 				if (Vector3.Dot(diff, right_dir) > Vector3.Dot(diff, -right_dir))

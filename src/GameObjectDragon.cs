@@ -548,20 +548,20 @@ public class GameObjectDragon : GameObjectBird
                         // The projectile is registered in the target list so spells can hit it,
                         // and it is tracked locally for the proximity check in
                         // UpdateDragonProjectiles.
-                        SceneObject project = ProjectileManager.CreateDragonProjectile(type, from, to, 0.4f);
-                        if (project != null)
+                        SceneObject projectile = ProjectileManager.CreateDragonProjectile(type, from, to, 0.4f);
+                        if (projectile != null)
                         {
-                            GameManager.Instance.AddNewSceneObject(project);
-                            GameManager.Instance.mTargetList.Add(project);
+                            GameManager.Instance.AddNewSceneObject(projectile);
+                            GameManager.Instance.mTargetList.Add(projectile);
 
                             // Slow down speed
-                            EffectSettings settings = project.mOwner.GetComponent<EffectSettings>();
+                            EffectSettings settings = projectile.mOwner.GetComponent<EffectSettings>();
                             if (settings)
                             {
                                 settings.MoveSpeed *= 0.5f;
                             }
 
-                            mDragonProjectiles.Add(project);
+                            mDragonProjectiles.Add(projectile);
                         }
                     }
                     else if (!IsPlayingAnimIdle)
@@ -612,8 +612,8 @@ public class GameObjectDragon : GameObjectBird
         mFireballDestroyedCount++;
 
         // Each destroyed fireball pays 15% of the level's base focus value.
-        float gold_reward = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel) * 0.15f;
-        GameManager.Instance.NotifyPlayerReward(gold_reward);
+        float focus_reward = LevelManager.GetLevelBaseFocus(LevelManager.PlayerLevel) * 0.15f;
+        GameManager.Instance.NotifyPlayerReward(focus_reward);
     }
 
     // Virtuals

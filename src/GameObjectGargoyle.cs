@@ -487,12 +487,12 @@ public class GameObjectGargoyle : GameObjectBird
       }
     }
 
-    // Off the ground, the world health bar fades with health. For example, half health gives alpha
-    // 0.5.
+    // Off the ground, the world health bar's value follows health, and its images are set to
+    // fade 0.
     if( mGargoyleState != eGargoyleState.OnGround )
     {
-      float alpha = Health / MaxHealth;
-      UIManager.HUDSetWorldHealthAlpha( mWorldHealthBar, alpha, 0.0f );
+      float health_percent = Health / MaxHealth;
+      UIManager.HUDSetWorldHealthAlpha( mWorldHealthBar, health_percent, 0.0f );
       NotifyUpdatePosition( mOwner.transform.position );
     }
   }

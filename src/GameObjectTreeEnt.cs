@@ -205,8 +205,8 @@ public class GameObjectTreeEnt : GameObjectCreature
 				}
 				
 				// The last one left never hides, so it cannot be stranded unseen.
-				bool only_good_guy = (GameObjectTreeEnt.mActiveEntList.Count <= 1);
-				if (!only_good_guy && (mStateTimer > kMinAwakeTime) && 
+				bool is_last_ent = (GameObjectTreeEnt.mActiveEntList.Count <= 1);
+				if (!is_last_ent && (mStateTimer > kMinAwakeTime) && 
 									   (mIsOnCamera == true) && 
 									   (mOnCameraTime > kBeginHidingTime))
 				{

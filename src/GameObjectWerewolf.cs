@@ -578,7 +578,7 @@ class FirePitObject : SceneObject
 
         // check nearby projectiles
         Vector3 dpos;
-        float g;
+        float dist_sq;
         Vector3 mypos = mOwner.transform.position;
         bool isfar;
 
@@ -594,8 +594,8 @@ class FirePitObject : SceneObject
 
             // halt if close and not already a fz
             dpos = projectile.mLastUpdatePosition - mypos;
-            g = dpos.sqrMagnitude;
-            isfar = g >= (kFirePitDistance * kFirePitDistance);
+            dist_sq = dpos.sqrMagnitude;
+            isfar = dist_sq >= (kFirePitDistance * kFirePitDistance);
             if (!isfar)
             {
                 mProjectileList.Add(projectile);

@@ -933,8 +933,8 @@ public class MainGameCamera : MonoBehaviour
 
         Animator    anim = mAvatar.GetComponent<Animator>();
 
-        float               debug_normalized_time;
-        AnimatorStateInfo	state_info = AvatarGetAnimStateInfo(out debug_normalized_time);
+        float               normalized_time;
+        AnimatorStateInfo	state_info = AvatarGetAnimStateInfo(out normalized_time);
 
         eAvatarAnim     actual_anim = mAvatarActualAnim;
         // The offset comes from the previous frame's actual animation, since UpdateAvatar
@@ -969,13 +969,13 @@ public class MainGameCamera : MonoBehaviour
             {
                 if (anim.speed < 0f)
                 {
-                    percent_to_apex = debug_normalized_time / min_apex;
+                    percent_to_apex = normalized_time / min_apex;
                 }
                 else
                 {
                     // After max_apex, the facing drifts back toward the ready offset over the rest
                     // of the clip.
-                    percent_to_apex = Mathf.Max(0f, (debug_normalized_time - max_apex) / (1f - max_apex));
+                    percent_to_apex = Mathf.Max(0f, (normalized_time - max_apex) / (1f - max_apex));
                 }
                 facing_offset = ready_offset + (offset_delta * (1f - percent_to_apex));
             }
@@ -1074,10 +1074,10 @@ public class MainGameCamera : MonoBehaviour
             float       angle_rad = mAvatarTurnAdjust * Time.deltaTime * Mathf.Deg2Rad;
 
             Vector3     dir = mAvatar.transform.forward;
-            float       debug_angle_rad = Mathf.Atan2(dir.z, dir.x) + angle_rad;
-            Vector3     debug_dir = new Vector3(Mathf.Cos(debug_angle_rad), 0f, Mathf.Sin(debug_angle_rad));
+            float       new_angle_rad = Mathf.Atan2(dir.z, dir.x) + angle_rad;
+            Vector3     new_dir = new Vector3(Mathf.Cos(new_angle_rad), 0f, Mathf.Sin(new_angle_rad));
             Quaternion  quat = Quaternion.RotateTowards( mAvatar.transform.rotation,
-                                                        Quaternion.LookRotation(debug_dir, Vector3.up), 
+                                                        Quaternion.LookRotation(new_dir, Vector3.up), 
                                                         360f);
             mAvatar.transform.rotation = quat;
         }
@@ -1141,12 +1141,12 @@ public class MainGameCamera : MonoBehaviour
 
         Vector3     transition_pos = avatar_pos;
 
-        // Despite its name, this flag is true only in idle states that are not crossfading. Only
-        // then does the avatar follow the camera anchor.
-        bool        in_turn_animation = mAvatarActualAnim == MainGameCamera.eAvatarAnim.None || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleRest || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleReady;
+        // True only in idle states that are not crossfading. Only then does the avatar follow the
+        // camera anchor.
+        bool        in_idle_anim = mAvatarActualAnim == MainGameCamera.eAvatarAnim.None || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleRest || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleReady;
         if (anim.IsInTransition(0))
         {
-            in_turn_animation = false;
+            in_idle_anim = false;
         }
 
         bool        in_fixed_anim = mAvatarAnimTable[mAvatarActualAnim].mAnimStartOffset != Vector3.zero ||
@@ -1173,7 +1173,7 @@ public class MainGameCamera : MonoBehaviour
 
         // Animations with a start offset, and all non-idle states, keep their current horizontal
         // position so that root motion and offsets are not overwritten.
-        if (in_fixed_anim || !in_turn_animation)
+        if (in_fixed_anim || !in_idle_anim)
         {
             transition_pos = mAvatar.transform.position;
         }
@@ -1189,7 +1189,7 @@ public class MainGameCamera : MonoBehaviour
 
             transition_pos = offset_pos;
         }
-        else if (in_turn_animation && distance_offset > 0.25f)
+        else if (in_idle_anim && distance_offset > 0.25f)
         {
             diff_y_only.Normalize();
             transition_pos += diff_y_only * distance_offset * transition_scale;

@@ -303,10 +303,10 @@ public class OptionsMenuObject : MonoBehaviour
             float kScrollViewHeight = (1024.0f - 404.0f);
             RectTransform lContentTransform = (RectTransform) lRectTransform.transform;
             float lOffset = lContentTransform.offsetMax.y;
-            float lT = lContentTransform.rect.height;
+            float lContentHeight = lContentTransform.rect.height;
             // The content is at its end when its top offset reaches its height minus the 620 unit
             // view height, so scrolling stops instead of running past the last line.
-            bool lScrollIsAtEnd = lOffset >= (lT - kScrollViewHeight);
+            bool lScrollIsAtEnd = lOffset >= (lContentHeight - kScrollViewHeight);
 
             mCreditsTimer -= Time.deltaTime;
             if (mCreditsTimer <= 0.0f && !lScrollIsAtEnd)
