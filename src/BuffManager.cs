@@ -168,8 +168,7 @@ public class BuffManager
 				}
 			}
 
-			Buff new_buff = new Buff(target, buff_type, element_type, value, repeat_count, duration);
-			target.mBuffList.Add( new_buff );
+			target.mBuffList.Add( new Buff(target, buff_type, element_type, value, repeat_count, duration) );
 		}
 	}
 

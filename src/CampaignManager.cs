@@ -944,8 +944,7 @@ public class CampaignManager
 			// For scales below 1 the count grows as 1 / (1 - (1 - s)^2). For s = 0.4: 1 / (1 -
 			// 0.36) = 1.5625 units per kill. s = 1 gives exactly 1, and s = 0 would divide by
 			// zero.
-			float quadruple_effect = 1 / (1f - ((1.0f - campaign_scale) * (1f - campaign_scale)));
-			unscaled_unit_count = quadruple_effect;
+			unscaled_unit_count = 1 / (1f - ((1.0f - campaign_scale) * (1f - campaign_scale)));
 		}		
 		return unscaled_unit_count;
 	}
@@ -1178,10 +1177,9 @@ public class CampaignManager
 			}
 			// Guarded against an empty set so the average distance is 0, not a division by zero.
 			set_distance = set_distance / (set.Count > 0 ? set.Count : 1);
-			float max_time = max;
 			// Only the max time is used, so the min argument has no effect here. Speed is average
 			// spawn distance divided by that time.
-			float approach_rate = set_distance / max_time;
+			float approach_rate = set_distance / max;
 			
 			//slightly increase the time between spawns to create a healthier number of creatures on screen as the player's rank increases
 			float spawn_rate_scalar = mission_type == CampaignManager.eMissionType.Challenge ? 1.01f : 1.02f;

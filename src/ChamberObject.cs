@@ -935,8 +935,7 @@ public class ChamberObject : MonoBehaviour
 
 		// The Count entry of the tooltip index enum is used here as the key for the crystal
 		// tooltip.
-		bool crystal = ToolTipManager.IsToolTipActive(ToolTipManager.eToolTipIndex.Count);
-		if (crystal)
+		if (ToolTipManager.IsToolTipActive(ToolTipManager.eToolTipIndex.Count))
 			return true;
 
 		GameObject crystal_store_group = GameObject.Find("CrystalStoreGroup");

@@ -82,7 +82,7 @@ public class ConquestRoomObject:MonoBehaviour
         // None..Count.
         for (GameManager.eCreatureType t=GameManager.eCreatureType.None;t<GameManager.eCreatureType.Count;++t)
         {
-            if (t.ToString().ToLower()==creature_type.ToString().ToLower())
+            if (t.ToString().ToLower()==creature_type.ToLower())
             {
                 type = t;
 
@@ -311,9 +311,7 @@ public class ConquestRoomObject:MonoBehaviour
         }
 
         // The fraction is clamped at 1 because kill_count can already pass the threshold.
-        float t = Mathf.Min(1.0f,(float)kill_count/(float)achievement_count);
-
-        return t;
+        return Mathf.Min(1.0f,(float)kill_count/(float)achievement_count);
     }
 
     /// <summary>

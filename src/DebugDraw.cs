@@ -73,8 +73,7 @@ public class DebugDraw
 	{
 		System.DateTime time = System.DateTime.Now;
 		System.TimeSpan diff = time - mSystemTime;
-		float ret = diff.Hours*60*60 + diff.Minutes*60 + diff.Seconds + diff.Milliseconds/1000.0f;
-		return ret;
+		return diff.Hours*60*60 + diff.Minutes*60 + diff.Seconds + diff.Milliseconds/1000.0f;
 	}
 
 	public class DebugTextInfo

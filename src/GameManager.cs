@@ -966,8 +966,7 @@ public class GameManager
 				break;
 			}
 		}
-		bool	b = (hit_point - target_position).sqrMagnitude < scene_object.mHitBox.x * scene_object.mHitBox.x;
-		return b;
+		return (hit_point - target_position).sqrMagnitude < scene_object.mHitBox.x * scene_object.mHitBox.x;
 	}
 		
 	public static SceneObject LaunchProjectile(tProjectileData projectile_type, Vector3 screen_fire_pos, bool is_player_projectile)
@@ -1146,8 +1145,7 @@ public class GameManager
 			}
 			if (mPlayerHealth == 0.0f)
 			{
-				float	delay = 0.0f;
-				MainGameCamera.AvatarRequestAnim(MainGameCamera.eAvatarAnim.Death, true, delay);
+				MainGameCamera.AvatarRequestAnim(MainGameCamera.eAvatarAnim.Death, true, 0.0f);
 				// On death, regeneration is stopped so health stays at zero.
 				mPlayerHealthRechargeRate = 0.0f;
 			}

@@ -1348,10 +1348,8 @@ public class GameObjectCreature : SceneObject
 			// Check if we are behind the player from the camera's perspective
 			if ((Vector3.Dot(creature_dir, cam_forward) >= Mathf.Cos(75f * Mathf.Deg2Rad)) == true)
 			{
-				Vector3 diff = creature_dir;
-
 				// Run to opposite side of diretion form player to get past them easily
-				if (Vector3.Dot(diff, right_dir) > Vector3.Dot(diff, -right_dir))
+				if (Vector3.Dot(creature_dir, right_dir) > Vector3.Dot(creature_dir, -right_dir))
 				{
 					target_dir = right_dir;
 				}

@@ -209,8 +209,7 @@ public class GameObjectFungoid : GameObjectCreature
                 UpdateOrientToGround(true);
                 // The creature is pushed 0.2 below the ground each tick after snapping, so it
                 // stays sunk while hidden. The push is not scaled by creature size.
-                var p = mOwner.transform.position + Vector3.up * -0.2f;
-                mOwner.transform.position = p;
+                mOwner.transform.position = mOwner.transform.position + Vector3.up * -0.2f;
                 mStateTimer -= Time.deltaTime;
                 if (mStateTimer <= 0f)
                 {

@@ -98,7 +98,7 @@ public class GameObjectLion : GameObjectCreature
     /// Running plays at 0.7 × 1.5 = 1.05 and every other clip plays at 0.7 × 0.75 = 0.525. The
     /// value is read from the current animation each time.
     /// </summary>
-    public override float kAnimationDefaultSpeed { get { float speed = IsPlayingAnimRun ? kNormalizedScale * 1.5f : kNormalizedScale * 0.75f; return speed; } }
+    public override float kAnimationDefaultSpeed { get { return IsPlayingAnimRun ? kNormalizedScale * 1.5f : kNormalizedScale * 0.75f; } }
     public override float kRunSpeedThreshold { get { return 3.0f; } }
     public override bool kAllowJumpAttack { get { return true; } }
 

@@ -117,8 +117,7 @@ public class GameObjectVampire : GameObjectCreature
     {
         get
         {
-            float speed = IsPlayingAnimRun ? kNormalizedScale * 1.5f : kNormalizedScale * 1.2f;
-            return speed;
+            return IsPlayingAnimRun ? kNormalizedScale * 1.5f : kNormalizedScale * 1.2f;
         }
     }
     public override float kRunSpeedThreshold { get { return 3.0f; } }

@@ -722,8 +722,7 @@ public class InputManager
                 mStatus = eStatus.eCompleted;
                 if(mOnComplete != null)
                 {
-                    Vector3 completed_pos = mInputContext.mInputPosition;
-                    mOnComplete(mName, exclusive, completed_pos);
+                    mOnComplete(mName, exclusive, mInputContext.mInputPosition);
                     if(mGestureList.Count > 0 &&
                        mGestureList[mGestureList.Count - 1].mType == eGestureType.eNone)
                     {

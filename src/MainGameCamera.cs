@@ -585,8 +585,7 @@ public class MainGameCamera : MonoBehaviour
                 // into ready idle instead of waiting for the controller's exit.
                 if (mAvatarActualAnim == eAvatarAnim.SpellCharge)
                 {
-                    float    overshot_time = normalized_time;
-                    if (overshot_time < 0.5f)
+                    if (normalized_time < 0.5f)
                     {
                         anim.CrossFade(mAvatarAnimTable[eAvatarAnim.IdleReady].mAnimHash, kAvatarCrossFadeTime, 0);
                     }
@@ -1347,8 +1346,7 @@ public class MainGameCamera : MonoBehaviour
     {
         if (mMainCameraCurFOV < kMainCameraDefaultFOV)
         {
-            float perc = (kMainCameraDefaultFOV - mMainCameraCurFOV) / kMainCameraMinFOV;
-            return perc;
+            return (kMainCameraDefaultFOV - mMainCameraCurFOV) / kMainCameraMinFOV;
         }
         return 1f;
     }

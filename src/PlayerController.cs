@@ -470,7 +470,7 @@ public class PlayerController
             // moved.
             if ( pTargetObject.GetType().IsSubclassOf( typeof( GameObjectCreature ) ) )
             {
-                ((GameObjectCreature)(object)pTargetObject).ResetPath();    
+                ((GameObjectCreature)pTargetObject).ResetPath();    
             }
         } 
     }

@@ -165,9 +165,7 @@ public class ProjectileManager
             return null;
         }
 
-        SpellUpgradeStats upgrade_stats = upgrade_table.mUpgradeTable[upgrade_type];
-
-        return upgrade_stats;
+        return upgrade_table.mUpgradeTable[upgrade_type];
     }
 
     /// <summary>

@@ -96,11 +96,9 @@ public class SceneObject
 			cam_dir.y = 0;
 			cam_dir.Normalize();
 			
-			Vector3 cur_pos = mOwner.transform.position +
+			return mOwner.transform.position +
 				Vector3.up * mHitBox.y * height_ratio +
    			    cam_dir * mHitBox.z * 0.5f;
-			
-			return cur_pos; 
 		}
 	}
 	
@@ -177,7 +175,7 @@ public class SceneObject
 		// this knockback check.
 		if (GetType().IsSubclassOf(typeof(GameObjectCreature)))		// knockback
 		{
-			GameObjectCreature creature = (GameObjectCreature)(object)this;
+			GameObjectCreature creature = (GameObjectCreature)this;
 			if (creature.kDisableKnockback)
 				return -1;
 		}

@@ -244,9 +244,7 @@ public class ScriptInterface
 			{
 				// Each argument string is converted to the parameter's type. A conversion that
 				// throws marks the line as an error instead of invoking.
-				object arg_temp = System.Convert.ChangeType(arg_string_list[arg_index], param_info.ParameterType);
-				
-				method_arg_list[arg_index] = arg_temp;
+				method_arg_list[arg_index] = System.Convert.ChangeType(arg_string_list[arg_index], param_info.ParameterType);
 			}
 			catch (System.Exception)
 			{

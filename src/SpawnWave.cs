@@ -308,12 +308,12 @@ public class SpawnWave
 			
 			if (creature != null)
 			{
-				((GameObjectCreature)(object)creature).CampaignScale = campaign_scale;
+				((GameObjectCreature)creature).CampaignScale = campaign_scale;
 				
 				mSpawnedList.Add(creature);
 				
 				if (disable_fade)
-					((GameObjectCreature)(object)creature).CancelFade();
+					((GameObjectCreature)creature).CancelFade();
 			}
 			
 			return true;

@@ -575,9 +575,7 @@ public class SpawnWaveManager
         {
             return;
         }
-        List<Vector3> point_set = mSpawnPointSets[set_name];
-        
-        point_set.Add(new Vector3(x, y, z));
+        mSpawnPointSets[set_name].Add(new Vector3(x, y, z));
 	}
 
 	// This feature allows the script itself to start a wave timer, defferring spawns until later rather than starting with the level.
@@ -592,9 +590,7 @@ public class SpawnWaveManager
         {
             return;
         }
-        SpawnWave current_wave = mSpawnWaveList[wave_name];
-
-		current_wave.Activate(spawn_on_level_start);
+		mSpawnWaveList[wave_name].Activate(spawn_on_level_start);
 	}
 	
 	// Total kill limit and max timer only apply to survival levels, when the user can replay indefinitely - these 

@@ -57,7 +57,7 @@ public class ToolTipManager
 
             //===================================================================================
 
-			float demo_scale = ((float)Screen.width/1024.0f);
+			float demo_scale = (Screen.width/1024.0f);
 			// The demo panel is 300 units wide at a 1024-pixel-wide screen and scales linearly
 			// with width. At 2048 pixels it is 600.
 			float dem_width = 300 * demo_scale;

@@ -68,16 +68,14 @@ public class SequenceDemo
 	// Adds events to the Demo sequence
 	public void AddDemoEvent(InputManager.eGestureType type, Vector3 start_pos, float angle, float length, float duration, string text)
 	{
-		DemoEvent c = new DemoEvent(type, start_pos, angle, length, duration, text);
-		mEventList.Add(c);
+		mEventList.Add(new DemoEvent(type, start_pos, angle, length, duration, text));
 	}
 
 	// Wrapper function for adding events that don't have a start position (they are assumed to start where the last event left off)
 	public void AddDemoEvent(InputManager.eGestureType type, float angle, float length, float duration, string text)
 	{
 		// The zero start is never read. Update replaces it with the previous event's end.
-		DemoEvent c = new DemoEvent(type, Vector3.zero, angle, length, duration, text);
-		mEventList.Add(c);
+		mEventList.Add(new DemoEvent(type, Vector3.zero, angle, length, duration, text));
 	}
 
 	// Function: AddEventSwipeToTarget
@@ -86,8 +84,7 @@ public class SequenceDemo
 	{
 		// The -1 angle marks this event for target aiming. The -1 length is replaced in Update
 		// before use.
-		DemoEvent c = new DemoEvent(InputManager.eGestureType.eSwipe, Vector3.zero, -1.0f, -1.0f, duration, text);
-		mEventList.Add(c);
+		mEventList.Add(new DemoEvent(InputManager.eGestureType.eSwipe, Vector3.zero, -1.0f, -1.0f, duration, text));
 	}
 
 	// Function: IsActive
@@ -116,7 +113,7 @@ public class SequenceDemo
 		if(mProjectile != null && mEventList.Count != 0)
 		{
 			// Initialize the effect
-			GameManager.eElementType element = (GameManager.eElementType)mProjectile.mElementType;
+			GameManager.eElementType element = mProjectile.mElementType;
 			// These overrides replace the projectile's own element for the charge effect. If
 			// several matched, the last one would win.
 			if(mProjectile.mProjectileType == ProjectileManager.eProjectileType.Haste)			{ element = GameManager.eElementType.Lightning; }

@@ -17,50 +17,35 @@ using UnityEngine;
       } else {
         mDemoList = new Dictionary<string, TutorialDemo>();
       }
-      TutorialDemo dm1 = new Tutorial_Snowball("Snowball Demo");
-      mDemoList.Add("Snowball Demo", dm1);
+      mDemoList.Add("Snowball Demo", new Tutorial_Snowball("Snowball Demo"));
 
-      TutorialDemo dm2 = new Tutorial_IceLance("IceLance Demo");
-      mDemoList.Add("IceLance Demo", dm2);
+      mDemoList.Add("IceLance Demo", new Tutorial_IceLance("IceLance Demo"));
 
-      TutorialDemo dm3 = new Tutorial_IceBomb("IceBomb Demo");
-      mDemoList.Add("IceBomb Demo", dm3);
+      mDemoList.Add("IceBomb Demo", new Tutorial_IceBomb("IceBomb Demo"));
 
-      TutorialDemo dm4 = new Tutorial_FrostSurge("FrostSurge Demo");
-      mDemoList.Add("FrostSurge Demo", dm4);
+      mDemoList.Add("FrostSurge Demo", new Tutorial_FrostSurge("FrostSurge Demo"));
 
-      TutorialDemo dm5 = new Tutorial_LightningArc("LightningArc Demo");
-      mDemoList.Add("LightningArc Demo", dm5);
+      mDemoList.Add("LightningArc Demo", new Tutorial_LightningArc("LightningArc Demo"));
 
-      TutorialDemo dm6 = new Tutorial_LightningStrike("LightningStrike Demo");
-      mDemoList.Add("LightningStrike Demo", dm6);
+      mDemoList.Add("LightningStrike Demo", new Tutorial_LightningStrike("LightningStrike Demo"));
 
-      TutorialDemo dm7 = new Tutorial_LightningBall("LightningBall Demo");
-      mDemoList.Add("LightningBall Demo", dm7);
+      mDemoList.Add("LightningBall Demo", new Tutorial_LightningBall("LightningBall Demo"));
 
-      TutorialDemo dm8 = new Tutorial_LightningStorm("LightningStorm Demo");
-      mDemoList.Add("LightningStorm Demo", dm8);
+      mDemoList.Add("LightningStorm Demo", new Tutorial_LightningStorm("LightningStorm Demo"));
 
-      TutorialDemo dm9 = new Tutorial_FireBall("FireBall Demo");
-      mDemoList.Add("FireBall Demo", dm9);
+      mDemoList.Add("FireBall Demo", new Tutorial_FireBall("FireBall Demo"));
 
-      TutorialDemo dm10 = new Tutorial_FireBolt("FireBolt Demo");
-      mDemoList.Add("FireBolt Demo", dm10);
+      mDemoList.Add("FireBolt Demo", new Tutorial_FireBolt("FireBolt Demo"));
 
-      TutorialDemo dm11 = new Tutorial_FireStorm("FireStorm Demo");
-      mDemoList.Add("FireStorm Demo", dm11);
+      mDemoList.Add("FireStorm Demo", new Tutorial_FireStorm("FireStorm Demo"));
 
-      TutorialDemo dm12 = new Tutorial_FireMeteor("FireMeteor Demo");
-      mDemoList.Add("FireMeteor Demo", dm12);
+      mDemoList.Add("FireMeteor Demo", new Tutorial_FireMeteor("FireMeteor Demo"));
 
-      TutorialDemo dm13 = new Tutorial_Haste("Haste Demo");
-      mDemoList.Add("Haste Demo", dm13);
+      mDemoList.Add("Haste Demo", new Tutorial_Haste("Haste Demo"));
 
-      TutorialDemo dm14 = new Tutorial_Projection("Projection Demo");
-      mDemoList.Add("Projection Demo", dm14);
+      mDemoList.Add("Projection Demo", new Tutorial_Projection("Projection Demo"));
 
-      TutorialDemo dm15 = new Tutorial_LastStand("LastStand Demo");
-      mDemoList.Add("LastStand Demo", dm15);
+      mDemoList.Add("LastStand Demo", new Tutorial_LastStand("LastStand Demo"));
 
       // Start with all tutorial buttons hidden until a demo turns them on.
       ToggleButtons(false, false);
