@@ -373,14 +373,14 @@ public class BriefingRoomObject : MonoBehaviour
 		if ( MainMenuObject.mCurrentCampaignProfile != null && MainMenuObject.mCurrentCampaignProfile.mMissionType == CampaignManager.eMissionType.Survival )
 		{
 			// Tooltip indices 35 and 37 gate the one-time survival and challenge intros.
-			if ( !ProfileManager.GetToolTipsIndex(35) )
+			if ( !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SurvivalMission) )
 			{
 				ToolTipManager.ToolTipActivate("SurvivalMission");
 			}
 		}
 		else if ( MainMenuObject.mCurrentCampaignProfile != null && MainMenuObject.mCurrentCampaignProfile.mMissionType == CampaignManager.eMissionType.Challenge )
 		{
-			if ( !ProfileManager.GetToolTipsIndex(37) )
+			if ( !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.ChallengeMission) )
 			{
 				ToolTipManager.ToolTipActivate("ChallengeMission");
 			}

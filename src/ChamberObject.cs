@@ -592,13 +592,13 @@ public class ChamberObject : MonoBehaviour
 		// after it and only while that element's first spell is still locked.
 		if (ImperiumObject.mChamberElementType != GameManager.eElementType.Consumable0)
 		{
-			if(!ProfileManager.GetToolTipsIndex(21))
+			if(!ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellChamber))
 			{
 				ToolTipManager.ToolTipActivate("SpellChamber");
 			}
 			else
 			{
-				if (ImperiumObject.mChamberElementType == GameManager.eElementType.Ice && !ProfileManager.GetToolTipsIndex(31))
+				if (ImperiumObject.mChamberElementType == GameManager.eElementType.Ice && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellChamberIce))
 				{
 					ProjectileManager.ProjectileStats spell_stats = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.IceLance];
 					ProfileManager.SpellProfile profile = ProfileManager.GetSpellProfile(spell_stats);
@@ -607,7 +607,7 @@ public class ChamberObject : MonoBehaviour
 					if (!has_spell)
 						ToolTipManager.ToolTipActivate("SpellChamberIce");
 				}
-				else if (ImperiumObject.mChamberElementType == GameManager.eElementType.Lightning && !ProfileManager.GetToolTipsIndex(32))
+				else if (ImperiumObject.mChamberElementType == GameManager.eElementType.Lightning && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellChamberLightning))
 				{
 					ProjectileManager.ProjectileStats spell_stats = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.LightningArc];
 					ProfileManager.SpellProfile profile = ProfileManager.GetSpellProfile(spell_stats);
@@ -616,7 +616,7 @@ public class ChamberObject : MonoBehaviour
 					if (!has_spell)
 						ToolTipManager.ToolTipActivate("SpellChamberLightning");
 				}
-				else if (ImperiumObject.mChamberElementType == GameManager.eElementType.Fire && !ProfileManager.GetToolTipsIndex(33))
+				else if (ImperiumObject.mChamberElementType == GameManager.eElementType.Fire && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellChamberFire))
 				{
 					ProjectileManager.ProjectileStats spell_stats = ProjectileManager.mProjectileTable[ProjectileManager.eProjectileType.FireBall];
 					ProfileManager.SpellProfile profile = ProfileManager.GetSpellProfile(spell_stats);
@@ -634,7 +634,7 @@ public class ChamberObject : MonoBehaviour
 		}
 		else
 		{
-			if (!ProfileManager.GetToolTipsIndex(25))
+			if (!ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.CrystalChamber))
 				ToolTipManager.ToolTipActivate("CrystalChamber");
 		}
 
@@ -972,7 +972,7 @@ public class ChamberObject : MonoBehaviour
 
 		// After a popup that was only short on funds closes, the crystal store tip is offered once
 		// (tooltip 38).
-		if (mDisplayTooltipCrystals && !ProfileManager.GetToolTipsIndex(38))
+		if (mDisplayTooltipCrystals && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.CrystalStore))
 			ToolTipManager.ToolTipActivate("CrystalStore");
 	}
 
@@ -1337,7 +1337,7 @@ public class ChamberObject : MonoBehaviour
                 ProfileManager.UnlockSpellProfile(mSelectedSpell, etherium_cost, crystal_cost);
 				mAvatarPlayVictory = true;
 
-				if(!ProfileManager.GetToolTipsIndex(27))
+				if(!ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.NewSpellTutorial))
 					ToolTipManager.ToolTipActivate("NewSpellTutorial");
 			}
 		}

@@ -56,8 +56,8 @@ public class CrystalStoreObject : MonoBehaviour
 	//=-----------------------------------------------------------------------=
 	void Awake() 
 	{
-		ProfileManager.SetToolTipsIndex(38);
-		if(ProfileManager.GetToolTipsIndex(39) == false)
+		ProfileManager.SetToolTipsIndex((int)ToolTipManager.eToolTipIndex.CrystalStore);
+		if(ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.CrystalsCurrency) == false)
 		{
 			ToolTipManager.ToolTipActivate("CrystalsCurrency");
 		}

@@ -39,7 +39,7 @@ public class ImperiumObject : MonoBehaviour
 	{
 		// Tooltip 20 introduces the spellforge on the first visit and chains on to the spell power
 		// tip. Once seen, the main menu stops pointing at the spellforge button.
-		if (!ProfileManager.GetToolTipsIndex(20))
+		if (!ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellForge))
 			ToolTipManager.ToolTipActivate("SpellForge");
 	}
 

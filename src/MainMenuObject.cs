@@ -312,7 +312,7 @@ public class MainMenuObject : MonoBehaviour
            return;
        }
 
-       if (!SplashObject.mDebugEnabled && !ProfileManager.GetToolTipsIndex (0))
+       if (!SplashObject.mDebugEnabled && !ProfileManager.GetToolTipsIndex ((int)ToolTipManager.eToolTipIndex.Welcome))
        {
            ToolTipManager.ToolTipActivate ("Welcome");
            string  welcome_msg = "Welcome " + profile.mName + "!";
@@ -343,16 +343,16 @@ public class MainMenuObject : MonoBehaviour
            mNewRealmDisplayDPSToolTip = false;
            ToolTipManager.ToolTipActivate ("DPSRequirements");
        }
-       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission (GameManager.eCreatureType.Spider) > 0 && OptionsMenuObject.mShowPerformanceToolTip && !ProfileManager.GetToolTipsIndex (28))
+       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission (GameManager.eCreatureType.Spider) > 0 && OptionsMenuObject.mShowPerformanceToolTip && !ProfileManager.GetToolTipsIndex ((int)ToolTipManager.eToolTipIndex.OptionsResolution))
        {
            OptionsMenuObject.mShowPerformanceToolTip = false;
            ToolTipManager.ToolTipActivate ("OptionsResolution");
        }
-       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission(GameManager.eCreatureType.Spider) > 0 && !ProfileManager.GetToolTipsIndex(41) && !ProfileManager.GetToolTipsIndex(20))
+       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission(GameManager.eCreatureType.Spider) > 0 && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellforgeButton) && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SpellForge))
        {
            ToolTipManager.ToolTipActivate ("SpellforgeButton");
        }
-       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission(GameManager.eCreatureType.Spider) > 0 && !ProfileManager.GetToolTipsIndex(19))
+       else if (!ToolTipManager.IsToolTipActive (ToolTipManager.eToolTipIndex.Count) && profile.GetLastMission(GameManager.eCreatureType.Spider) > 0 && !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.ConquestButton))
        {
            ToolTipManager.ToolTipActivate ("ConquestButton");
        }

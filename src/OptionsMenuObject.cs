@@ -205,7 +205,7 @@ public class OptionsMenuObject : MonoBehaviour
         }
 
         // Initialize the tooltip resetter
-        bool lShowResetTooltips = SplashObject.mDebugEnabled || ProfileManager.GetToolTipsIndex(0);
+        bool lShowResetTooltips = SplashObject.mDebugEnabled || ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.Welcome);
         lOption = lCanvasContent != null ? lCanvasContent.transform.FindChild("HelpTipsGroup/ButtonHelpTipsReset") : null;
         if (lOption != null)
         {
