@@ -218,7 +218,7 @@ public class CampaignManager
 
 			//do not consider magic schools that are not-yet-unlocked in our tutorial
 			//These three represent the three primary orbs, and the surpresor unlock that gets you those schools           
-			ProjectileManager.eProjectileType ptype = (ProjectileManager.eProjectileType)((i == 1) ? 1 : (i == 2 ? 5 : 9));
+			ProjectileManager.eProjectileType ptype = (i == 1) ? ProjectileManager.eProjectileType.Snowball : (i == 2 ? ProjectileManager.eProjectileType.LightningArc : ProjectileManager.eProjectileType.FireBall);
 			ProjectileManager.ProjectileStats prostype_stats = ProjectileManager.mProjectileTable[ptype];	
 			ProfileManager.SpellProfile spell_profile = ProfileManager.GetSpellProfile(prostype_stats);
 			if (spell_profile.mSpellUnlocked <= 0)
@@ -1392,7 +1392,7 @@ public class CampaignManager
 
 		//check minimum mission count for a realm
 		int mission_count = unlock_level > 0 && unlock_level <= 6 ? ProfileManager.GetRealmMissionCount((LevelManager.eRealm)(unlock_level - 1)) : 0;
-		int min_mission_count = unlock_level == 6 ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
+		int min_mission_count = unlock_level == (int)LevelManager.eRealm.Lava ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
 		if (mission_count < min_mission_count)
 		{
 			return false;

@@ -568,7 +568,7 @@ public class ChamberObject : MonoBehaviour
 
 		// Scans every upgrade type id from 0 to 11. Missing upgrade types return null and add
 		// nothing.
-		for (int index = 0; index < 12; ++index)
+		for (int index = 0; index < (int)ProjectileManager.eSpellUpgradeType.Count; ++index)
 		{
 			ProjectileManager.SpellUpgradeStats upgrade_stats = ProjectileManager.GetSpellUpgradeStats(spell_stats.mSpellType, (ProjectileManager.eSpellUpgradeType)index);
 
@@ -1038,7 +1038,7 @@ public class ChamberObject : MonoBehaviour
 			int current_element_count = 0;
 			if (stats != null)
 			{
-                for (int index = 0; index < 12; ++index)
+                for (int index = 0; index < (int)ProjectileManager.eSpellUpgradeType.Count; ++index)
 			    {
 				    ProjectileManager.SpellUpgradeStats upgrade_stats = ProjectileManager.GetSpellUpgradeStats(stats.mSpellType, (ProjectileManager.eSpellUpgradeType)index);
 				    if(upgrade_stats != null)

@@ -17,7 +17,7 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
     {
         mHitBox = new Vector3(0.1f, 0.1f, 0.1f);
         // 1.5 = 0.5 charge + 1.0 knockback.
-        mLifeTimer = 1.5f;
+        mLifeTimer = kChargeTime + kKnockBackTime;
     }
     //====================
     public override float Damage
@@ -55,7 +55,7 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
         {
             // Wave radius grows from 0 to 20 world-effect units over the knockback second. For
             // example, 0.25 s in gives 5 units at size 1.
-            float distance = (1f - mLifeTimer) * kKnockBackWaveSpeed * GameManager.mWorldEffectsSize;
+            float distance = (kKnockBackTime - mLifeTimer) * kKnockBackWaveSpeed * GameManager.mWorldEffectsSize;
 
             Vector3 forward = GameManager.Instance.GetActiveCamera().transform.forward;
             foreach (SceneObject obj in GameManager.Instance.mTargetList)

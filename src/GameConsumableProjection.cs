@@ -21,7 +21,7 @@ public class GameConsumableProjection : GameObjectDefaultProjectile
         mDeactivatedTeleport = false;
         mDecoySpawned = false;
         // 6.25 s in total: 1 s charge, 0.25 s projection, 5 s decoy.
-        mDuration = kDecoyDuration + kProjectionTime + 1f;
+        mDuration = kDecoyDuration + kProjectionTime + kChargeTime;
     }
     //====================
     public override float Damage

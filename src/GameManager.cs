@@ -1222,7 +1222,7 @@ public class GameManager
 			{
 				// Outside the tutorial, the Lightning and Fire slots appear empty until their gate
 				// spells are unlocked.
-				if (element_type == 2 && !lightning_unlocked || element_type == 3 && !fire_unlocked)
+				if (element_type == (int)eElementType.Lightning && !lightning_unlocked || element_type == (int)eElementType.Fire && !fire_unlocked)
 				{
 					percent = 0.0f;
 				}

@@ -65,7 +65,7 @@ public class GameObjectAOEFireMeteor : GameObjectDefaultProjectile
                     {
                         // Each tick is 20% of the base damage, varied by about ±13%. It is applied
                         // as a DoT of 3 ticks at 1 second.
-                        float damage = mBaseDamage * 0.2f * Random.Range(0.87f, 1.12f);
+                        float damage = mBaseDamage * 0.2f * Random.Range(GameManager.kRandomDamageMin, GameManager.kRandomDamageMax);
                         float type_modifier = GameManager.GetElementDamageScale(obj.mElementType, mElementType);
 
                         BuffManager.AddBuff(obj, BuffManager.eBuffType.DoT, mElementType, damage * type_modifier,

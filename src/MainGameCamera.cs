@@ -1393,7 +1393,7 @@ public class MainGameCamera : MonoBehaviour
                     // While the player is dead, each call eases the FOV 5% of the way toward 75.
                     // From 60 that gives 60.75, then about 61.46, and so on. The new value is read
                     // back through mMainCameraCurFOV on later frames.
-                    mMainCameraCurFOV = mMainCameraCurFOV * 0.95f + 75f * 0.05f;
+                    mMainCameraCurFOV = mMainCameraCurFOV * 0.95f + kMainCameraMaxFOV * 0.05f;
                 }
 
                 float   looking_down_t = 0f;
@@ -1405,7 +1405,7 @@ public class MainGameCamera : MonoBehaviour
                     // pi/2) gives a slow start: at FOV 67.5, t = 0.5 and sin(0.25 * pi/2) ≈ 0.38,
                     // so the tilt is 0.38 * mBackPitch.
                     float   normalized_t = (fov - kMainCameraDefaultFOV) / 15f;
-                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * 3.1415927f * 0.5f);
+                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * Mathf.PI * 0.5f);
                     looking_down_t = sin_t * mCurrentCameraSettings.mBackPitch;
                 }
                 else if (fov < kMainCameraDefaultFOV)
@@ -1413,7 +1413,7 @@ public class MainGameCamera : MonoBehaviour
                     // Below the default, normalized_t is 0 at FOV 60 and 1 at FOV 30. For example,
                     // FOV 45 gives 0.5, and the tilt is about 0.38 * mForwardPitch.
                     float   normalized_t = (kMainCameraDefaultFOV - fov) / kMainCameraMinFOV;
-                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * 3.1415927f * 0.5f);
+                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * Mathf.PI * 0.5f);
                     looking_down_t = sin_t * mCurrentCameraSettings.mForwardPitch;
                 }
                 if (looking_down_t > 0f)
@@ -1491,7 +1491,7 @@ public class MainGameCamera : MonoBehaviour
                 float       normalized_time = mCameraFollowCurveElapsed / mCameraFollowCurveDuration;
                 // Easing with sin(x * pi/2) makes the dolly fast at first and slow near the end.
                 // Halfway through the duration this gives about 0.707.
-                normalized_time = UnityEngine.Mathf.Sin(normalized_time * 3.1415927f * 0.5f);
+                normalized_time = UnityEngine.Mathf.Sin(normalized_time * Mathf.PI * 0.5f);
                 Vector3     dolly_pos;
                 Vector3     dolly_dir;
                 mCameraFollowCurve.GetPositionDirection(normalized_time, out dolly_pos, out dolly_dir);

@@ -332,7 +332,7 @@ public class MainMenuObject : MonoBehaviour
            int  realm_unlocked = ProfileManager.PlayerProfile.GetRealmUnlocked ();
            // The crystal creature announcement needs some realm unlocked and at least 18 hours
            // since the last crystal reward.
-           if (realm_unlocked > 0 && hours_since_reward >= 18)
+           if (realm_unlocked > 0 && hours_since_reward >= CampaignManager.kCrystalMissionTime)
            {
                ToolTipManager.SetDescription ("A creature rewarding crystals has returned.  Play a campaign, in one of the conquered realms.");
            }

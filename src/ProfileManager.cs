@@ -788,7 +788,7 @@ public class ProfileManager
 
         // This relies on enum order. Element values 0 to 3 are added by spell level; later
         // elements are added with fixed arguments 0, 120 and 0.
-        if ((int)projectile.mElementType < 4)
+        if (projectile.mElementType < GameManager.eElementType.DamageTypes)
         {
           // A left or right sequence that is empty is skipped, so a spell can map to one hand,
           // both hands or neither.

@@ -43,9 +43,9 @@ public class SpawnWave
 	{
 		mName = name;
 		
-		// Names are matched only against the first 30 creature values and the first 8 element
-		// values. An unmatched name leaves the field at its default, value 0.
-		for (int i = 0; i < 30; ++i)
+		// Names are matched against every creature value and every element value. An unmatched
+		// name leaves the field at its default, value 0.
+		for (int i = 0; i < (int)GameManager.eCreatureType.Count; ++i)
 		{
 			if (creature_type == ((GameManager.eCreatureType)i).ToString())
 			{
@@ -54,7 +54,7 @@ public class SpawnWave
 			}
 		}
 		
-		for (int i = 0; i < 8; ++i)
+		for (int i = 0; i < (int)GameManager.eElementType.Count; ++i)
 		{
 			if (element_type == ((GameManager.eElementType)i).ToString())
 			{
@@ -302,7 +302,7 @@ public class SpawnWave
 														     (GameManager.Instance.GetActiveCamera().transform.position - spawn_point);
 			
 			// The creature is turned to face the avatar, or the camera when the avatar is hidden.
-			float angle = (Mathf.Atan2(dir.x, dir.z) * 180 / Mathf.PI);
+			float angle = (Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg);
 			
 			SceneObject creature = GameManager.Instance.CreateCreature(mCreatureType, mElementType, spawn_point, Quaternion.AngleAxis(angle, Vector3.up), scale, mAttackPercent);
 			
