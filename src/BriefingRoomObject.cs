@@ -275,6 +275,8 @@ public class BriefingRoomObject : MonoBehaviour
 		}
 		else
 		{
+			mcc.transform.FindChild("Panel/ScrollView/Details/Reward").gameObject.SetActive( true );
+
 			Transform reward_title_trans = mcc.transform.FindChild("Panel/ScrollView/Details/Reward/Title");
 			Text reward_title_text = reward_title_trans.GetComponent<Text>();
 			reward_title_text.text = "Reward";
@@ -371,14 +373,14 @@ public class BriefingRoomObject : MonoBehaviour
 		if ( MainMenuObject.mCurrentCampaignProfile != null && MainMenuObject.mCurrentCampaignProfile.mMissionType == CampaignManager.eMissionType.Survival )
 		{
 			// Tooltip indices 35 and 37 gate the one-time survival and challenge intros.
-			if ( !ProfileManager.GetToolTipsIndex(35) )
+			if ( !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.SurvivalMission) )
 			{
 				ToolTipManager.ToolTipActivate("SurvivalMission");
 			}
 		}
 		else if ( MainMenuObject.mCurrentCampaignProfile != null && MainMenuObject.mCurrentCampaignProfile.mMissionType == CampaignManager.eMissionType.Challenge )
 		{
-			if ( !ProfileManager.GetToolTipsIndex(37) )
+			if ( !ProfileManager.GetToolTipsIndex((int)ToolTipManager.eToolTipIndex.ChallengeMission) )
 			{
 				ToolTipManager.ToolTipActivate("ChallengeMission");
 			}

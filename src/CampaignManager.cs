@@ -218,7 +218,7 @@ public class CampaignManager
 
 			//do not consider magic schools that are not-yet-unlocked in our tutorial
 			//These three represent the three primary orbs, and the surpresor unlock that gets you those schools           
-			ProjectileManager.eProjectileType ptype = (ProjectileManager.eProjectileType)((i == 1) ? 1 : (i == 2 ? 5 : 9));
+			ProjectileManager.eProjectileType ptype = (i == 1) ? ProjectileManager.eProjectileType.Snowball : (i == 2 ? ProjectileManager.eProjectileType.LightningArc : ProjectileManager.eProjectileType.FireBall);
 			ProjectileManager.ProjectileStats prostype_stats = ProjectileManager.mProjectileTable[ptype];	
 			ProfileManager.SpellProfile spell_profile = ProfileManager.GetSpellProfile(prostype_stats);
 			if (spell_profile.mSpellUnlocked <= 0)
@@ -642,7 +642,7 @@ public class CampaignManager
 			{
 				return GetBarghestCampaignLevel(false);
 			}
-			else if (new_unlock_type.mType == GameManager.eCreatureType.Allosaurus)
+			else if (new_unlock_type.mType == GameManager.eCreatureType.AllosaurusBoss)
 			{
 				return GetAllosaurusBossCampaignLevel(false);
 			}
@@ -684,9 +684,9 @@ public class CampaignManager
 		campaign.mCreatureSpeedModifier = 0.9f;
 		campaign.mCustomScaleMin = 0.7f;
 		campaign.mCustomScaleMax = 0.7f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Fungoid);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Fungoid);
 		// Boss scale grows 0.15 per previous kill, capped at +2: 5 kills give 2.5 + 0.75 = 3.25.
-		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomAttackPercent = 1.0f;
 		campaign.mCustomSpawnCount = 2;
 		campaign.mCustomRespawnCount = 0;
@@ -730,8 +730,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "BarghestSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Lightning);
 		campaign.mCreatureSpeedModifier = 2.0f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Barghest);
-		campaign.mCampaignScale = 3.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Barghest);
+		campaign.mCampaignScale = 3.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.6f;
 		campaign.mCustomScaleMax = 0.6f;
 		campaign.mCustomSpawnCount = 2;
@@ -754,8 +754,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "AllosaurusSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.None);
 		campaign.mCreatureSpeedModifier = 0.45f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.AllosaurusBoss);
-		campaign.mCampaignScale = 4f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.AllosaurusBoss);
+		campaign.mCampaignScale = 4f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomAttackPercent = 1.0f;
 		campaign.mCustomScaleMin = 0.8f;
 		campaign.mCustomScaleMax = 0.8f;
@@ -786,8 +786,8 @@ public class CampaignManager
 		campaign.mElementTypes.Add(GameManager.eElementType.Lightning);
 		campaign.mCreatureSpeedModifier = 2.0f;
 		campaign.mTimeLimit = 180.0f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Werewolf);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Werewolf);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.5f;
 		campaign.mCustomScaleMax = 0.5f;
 		campaign.mCustomSpawnCount = 3;
@@ -812,8 +812,8 @@ public class CampaignManager
 		campaign.mCreatureType = GameManager.eCreatureType.Golem;
 		campaign.mCustomSpawnWave = "GolemSpawns";
 		campaign.mCreatureSpeedModifier = 0.6f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Golem);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Golem);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 0.7f;
 		campaign.mCustomScaleMax = 0.7f;
 		campaign.mCustomAttackPercent = 1.0f;
@@ -876,8 +876,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "DragonSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Fire);
 		campaign.mCreatureSpeedModifier = 0.75f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Dragon);
-		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Dragon);
+		campaign.mCampaignScale = 2.5f + Mathf.Min(2, 0.15f * kill_count);
 		campaign.mCustomScaleMin = 1.0f;
 		campaign.mCustomScaleMax = 1.0f;
 		campaign.mCustomSpawnCount = 1;
@@ -890,7 +890,7 @@ public class CampaignManager
 
 		// Only the first Dragon kill pays 2.5 times crystals and runs the Dragon success script in
 		// place of the realm unlock script, even when is_realm_unlock is true.
-		if (build_defend_count == 0)
+		if (kill_count == 0)
 		{
 			campaign.mRewardCrystals = (int)(ConquestRoomObject.GetRewardCrystals(campaign.mCreatureType) * 2.5f);
 			campaign.mOnSuccessCommand = "OnDragonCampaignSuccess();";
@@ -906,8 +906,8 @@ public class CampaignManager
 		campaign.mCustomSpawnWave = "GargoyleSpawns";
 		campaign.mElementTypes.Add(GameManager.eElementType.Fire);
 		campaign.mCreatureSpeedModifier = 1.5f;
-		int build_defend_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Gargoyle);
-		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * build_defend_count);
+		int kill_count = ProfileManager.PlayerProfile.GetKillCount(GameManager.eCreatureType.Gargoyle);
+		campaign.mCampaignScale = 3f + Mathf.Min(2, 0.15f * kill_count);
 		// Replaces the kill-scaled value above, so Gargoyle scale is always 3.
 		campaign.mCampaignScale = 3f;	//Special case, no testing done to see what better numbers are yet
 		campaign.mCustomScaleMin = 0.6f;
@@ -944,8 +944,7 @@ public class CampaignManager
 			// For scales below 1 the count grows as 1 / (1 - (1 - s)^2). For s = 0.4: 1 / (1 -
 			// 0.36) = 1.5625 units per kill. s = 1 gives exactly 1, and s = 0 would divide by
 			// zero.
-			float quadruple_effect = 1 / (1f - ((1.0f - campaign_scale) * (1f - campaign_scale)));
-			unscaled_unit_count = quadruple_effect;
+			unscaled_unit_count = 1 / (1f - ((1.0f - campaign_scale) * (1f - campaign_scale)));
 		}		
 		return unscaled_unit_count;
 	}
@@ -1147,8 +1146,8 @@ public class CampaignManager
 			// negative.
 			if (mission_average < 0)
 			{
-				float sqrt_avg = 1.0f + (0.015f * mission_average);
-				global_speed_multiple *= sqrt_avg;
+				float average_factor = 1.0f + (0.015f * mission_average);
+				global_speed_multiple *= average_factor;
 			}
 
             creature_modifier *= global_speed_multiple;
@@ -1178,10 +1177,9 @@ public class CampaignManager
 			}
 			// Guarded against an empty set so the average distance is 0, not a division by zero.
 			set_distance = set_distance / (set.Count > 0 ? set.Count : 1);
-			float max_time = max;
 			// Only the max time is used, so the min argument has no effect here. Speed is average
 			// spawn distance divided by that time.
-			float approach_rate = set_distance / max_time;
+			float approach_rate = set_distance / max;
 			
 			//slightly increase the time between spawns to create a healthier number of creatures on screen as the player's rank increases
 			float spawn_rate_scalar = mission_type == CampaignManager.eMissionType.Challenge ? 1.01f : 1.02f;
@@ -1394,7 +1392,7 @@ public class CampaignManager
 
 		//check minimum mission count for a realm
 		int mission_count = unlock_level > 0 && unlock_level <= 6 ? ProfileManager.GetRealmMissionCount((LevelManager.eRealm)(unlock_level - 1)) : 0;
-		int min_mission_count = unlock_level == 6 ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
+		int min_mission_count = unlock_level == (int)LevelManager.eRealm.Lava ? kLavaUnlockMinMissionCount : kRealmUnlockMinMissionCount;
 		if (mission_count < min_mission_count)
 		{
 			return false;

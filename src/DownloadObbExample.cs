@@ -4,6 +4,7 @@ using System.Collections;
 public class DownloadObbExample : MonoBehaviour
 {
   bool m_downloadOBBFailed = false;
+  bool m_fetchOBBStarted = false;
   string m_expPath;
 
   /// <summary>
@@ -17,8 +18,8 @@ public class DownloadObbExample : MonoBehaviour
     }
 
     // Outside release builds no download happens and the file is simply marked as present.
-    bool kTurnOffObbDownload = SplashObject.kReleaseBuild && !SplashObject.mOBBDownloaded;
-    if (!kTurnOffObbDownload)
+    bool obb_download_needed = SplashObject.kReleaseBuild && !SplashObject.mOBBDownloaded;
+    if (!obb_download_needed)
     {
       SplashObject.mOBBDownloaded = true;
       return;
@@ -48,6 +49,11 @@ public class DownloadObbExample : MonoBehaviour
       // file appears.
       if (mainPath == null)
       {
+        if (m_fetchOBBStarted)
+        {
+          return;
+        }
+        m_fetchOBBStarted = true;
         GooglePlayDownloader.FetchOBB();
         StartCoroutine(MonitorFetchOBB()); // Monitor until done.
       }

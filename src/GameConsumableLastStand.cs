@@ -17,7 +17,7 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
     {
         mHitBox = new Vector3(0.1f, 0.1f, 0.1f);
         // 1.5 = 0.5 charge + 1.0 knockback.
-        mLifeTimer = 1.5f;
+        mLifeTimer = kChargeTime + kKnockBackTime;
     }
     //====================
     public override float Damage
@@ -55,7 +55,7 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
         {
             // Wave radius grows from 0 to 20 world-effect units over the knockback second. For
             // example, 0.25 s in gives 5 units at size 1.
-            float distance = (1f - mLifeTimer) * kKnockBackWaveSpeed * GameManager.mWorldEffectsSize;
+            float distance = (kKnockBackTime - mLifeTimer) * kKnockBackWaveSpeed * GameManager.mWorldEffectsSize;
 
             Vector3 forward = GameManager.Instance.GetActiveCamera().transform.forward;
             foreach (SceneObject obj in GameManager.Instance.mTargetList)
@@ -131,10 +131,10 @@ public class GameConsumableLastStand : GameObjectDefaultProjectile
 
             Vector3 new_target = obj.mPosition + direction * displacement_amount;
 
-            float transition_speed = displacement_amount / 4f;
-            // Arc height is a quarter of the distance. The speed is also scaled from the distance,
-            // so the flight time stays fixed.
-            obj.InitializeAirTransition(new_target, displacement_amount * 0.25f, transition_speed);
+            float transition_duration = displacement_amount / 4f;
+            // Arc height and flight time are each a quarter of the distance, so the speed stays
+            // fixed.
+            obj.InitializeAirTransition(new_target, displacement_amount * 0.25f, transition_duration);
         }
     }
 }

@@ -722,8 +722,7 @@ public class InputManager
                 mStatus = eStatus.eCompleted;
                 if(mOnComplete != null)
                 {
-                    Vector3 completed_pos = mInputContext.mInputPosition;
-                    mOnComplete(mName, exclusive, completed_pos);
+                    mOnComplete(mName, exclusive, mInputContext.mInputPosition);
                     if(mGestureList.Count > 0 &&
                        mGestureList[mGestureList.Count - 1].mType == eGestureType.eNone)
                     {
@@ -1390,12 +1389,12 @@ public class InputManager
     /// </summary>
     public static float ScreenDist(float lengthPercent)
     {
-        int hi = Screen.width;
+        int short_side = Screen.width;
         if(Screen.height < Screen.width)
         {
-            hi = Screen.height;
+            short_side = Screen.height;
         }
-        return hi*lengthPercent;
+        return short_side*lengthPercent;
     }
 
     public static float WidthPercent(float percent)

@@ -585,8 +585,7 @@ public class MainGameCamera : MonoBehaviour
                 // into ready idle instead of waiting for the controller's exit.
                 if (mAvatarActualAnim == eAvatarAnim.SpellCharge)
                 {
-                    float    overshot_time = normalized_time;
-                    if (overshot_time < 0.5f)
+                    if (normalized_time < 0.5f)
                     {
                         anim.CrossFade(mAvatarAnimTable[eAvatarAnim.IdleReady].mAnimHash, kAvatarCrossFadeTime, 0);
                     }
@@ -933,8 +932,8 @@ public class MainGameCamera : MonoBehaviour
 
         Animator    anim = mAvatar.GetComponent<Animator>();
 
-        float               debug_normalized_time;
-        AnimatorStateInfo	state_info = AvatarGetAnimStateInfo(out debug_normalized_time);
+        float               normalized_time;
+        AnimatorStateInfo	state_info = AvatarGetAnimStateInfo(out normalized_time);
 
         eAvatarAnim     actual_anim = mAvatarActualAnim;
         // The offset comes from the previous frame's actual animation, since UpdateAvatar
@@ -969,13 +968,13 @@ public class MainGameCamera : MonoBehaviour
             {
                 if (anim.speed < 0f)
                 {
-                    percent_to_apex = debug_normalized_time / min_apex;
+                    percent_to_apex = normalized_time / min_apex;
                 }
                 else
                 {
                     // After max_apex, the facing drifts back toward the ready offset over the rest
                     // of the clip.
-                    percent_to_apex = Mathf.Max(0f, (debug_normalized_time - max_apex) / (1f - max_apex));
+                    percent_to_apex = Mathf.Max(0f, (normalized_time - max_apex) / (1f - max_apex));
                 }
                 facing_offset = ready_offset + (offset_delta * (1f - percent_to_apex));
             }
@@ -1074,10 +1073,10 @@ public class MainGameCamera : MonoBehaviour
             float       angle_rad = mAvatarTurnAdjust * Time.deltaTime * Mathf.Deg2Rad;
 
             Vector3     dir = mAvatar.transform.forward;
-            float       debug_angle_rad = Mathf.Atan2(dir.z, dir.x) + angle_rad;
-            Vector3     debug_dir = new Vector3(Mathf.Cos(debug_angle_rad), 0f, Mathf.Sin(debug_angle_rad));
+            float       new_angle_rad = Mathf.Atan2(dir.z, dir.x) + angle_rad;
+            Vector3     new_dir = new Vector3(Mathf.Cos(new_angle_rad), 0f, Mathf.Sin(new_angle_rad));
             Quaternion  quat = Quaternion.RotateTowards( mAvatar.transform.rotation,
-                                                        Quaternion.LookRotation(debug_dir, Vector3.up), 
+                                                        Quaternion.LookRotation(new_dir, Vector3.up), 
                                                         360f);
             mAvatar.transform.rotation = quat;
         }
@@ -1141,12 +1140,12 @@ public class MainGameCamera : MonoBehaviour
 
         Vector3     transition_pos = avatar_pos;
 
-        // Despite its name, this flag is true only in idle states that are not crossfading. Only
-        // then does the avatar follow the camera anchor.
-        bool        in_turn_animation = mAvatarActualAnim == MainGameCamera.eAvatarAnim.None || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleRest || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleReady;
+        // True only in idle states that are not crossfading. Only then does the avatar follow the
+        // camera anchor.
+        bool        in_idle_anim = mAvatarActualAnim == MainGameCamera.eAvatarAnim.None || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleRest || mAvatarActualAnim == MainGameCamera.eAvatarAnim.IdleReady;
         if (anim.IsInTransition(0))
         {
-            in_turn_animation = false;
+            in_idle_anim = false;
         }
 
         bool        in_fixed_anim = mAvatarAnimTable[mAvatarActualAnim].mAnimStartOffset != Vector3.zero ||
@@ -1173,7 +1172,7 @@ public class MainGameCamera : MonoBehaviour
 
         // Animations with a start offset, and all non-idle states, keep their current horizontal
         // position so that root motion and offsets are not overwritten.
-        if (in_fixed_anim || !in_turn_animation)
+        if (in_fixed_anim || !in_idle_anim)
         {
             transition_pos = mAvatar.transform.position;
         }
@@ -1189,7 +1188,7 @@ public class MainGameCamera : MonoBehaviour
 
             transition_pos = offset_pos;
         }
-        else if (in_turn_animation && distance_offset > 0.25f)
+        else if (in_idle_anim && distance_offset > 0.25f)
         {
             diff_y_only.Normalize();
             transition_pos += diff_y_only * distance_offset * transition_scale;
@@ -1347,8 +1346,7 @@ public class MainGameCamera : MonoBehaviour
     {
         if (mMainCameraCurFOV < kMainCameraDefaultFOV)
         {
-            float perc = (kMainCameraDefaultFOV - mMainCameraCurFOV) / kMainCameraMinFOV;
-            return perc;
+            return (kMainCameraDefaultFOV - mMainCameraCurFOV) / kMainCameraMinFOV;
         }
         return 1f;
     }
@@ -1395,7 +1393,7 @@ public class MainGameCamera : MonoBehaviour
                     // While the player is dead, each call eases the FOV 5% of the way toward 75.
                     // From 60 that gives 60.75, then about 61.46, and so on. The new value is read
                     // back through mMainCameraCurFOV on later frames.
-                    mMainCameraCurFOV = mMainCameraCurFOV * 0.95f + 75f * 0.05f;
+                    mMainCameraCurFOV = mMainCameraCurFOV * 0.95f + kMainCameraMaxFOV * 0.05f;
                 }
 
                 float   looking_down_t = 0f;
@@ -1407,7 +1405,7 @@ public class MainGameCamera : MonoBehaviour
                     // pi/2) gives a slow start: at FOV 67.5, t = 0.5 and sin(0.25 * pi/2) ≈ 0.38,
                     // so the tilt is 0.38 * mBackPitch.
                     float   normalized_t = (fov - kMainCameraDefaultFOV) / 15f;
-                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * 3.1415927f * 0.5f);
+                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * Mathf.PI * 0.5f);
                     looking_down_t = sin_t * mCurrentCameraSettings.mBackPitch;
                 }
                 else if (fov < kMainCameraDefaultFOV)
@@ -1415,7 +1413,7 @@ public class MainGameCamera : MonoBehaviour
                     // Below the default, normalized_t is 0 at FOV 60 and 1 at FOV 30. For example,
                     // FOV 45 gives 0.5, and the tilt is about 0.38 * mForwardPitch.
                     float   normalized_t = (kMainCameraDefaultFOV - fov) / kMainCameraMinFOV;
-                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * 3.1415927f * 0.5f);
+                    float   sin_t = Mathf.Sin(normalized_t * normalized_t * Mathf.PI * 0.5f);
                     looking_down_t = sin_t * mCurrentCameraSettings.mForwardPitch;
                 }
                 if (looking_down_t > 0f)
@@ -1493,7 +1491,7 @@ public class MainGameCamera : MonoBehaviour
                 float       normalized_time = mCameraFollowCurveElapsed / mCameraFollowCurveDuration;
                 // Easing with sin(x * pi/2) makes the dolly fast at first and slow near the end.
                 // Halfway through the duration this gives about 0.707.
-                normalized_time = UnityEngine.Mathf.Sin(normalized_time * 3.1415927f * 0.5f);
+                normalized_time = UnityEngine.Mathf.Sin(normalized_time * Mathf.PI * 0.5f);
                 Vector3     dolly_pos;
                 Vector3     dolly_dir;
                 mCameraFollowCurve.GetPositionDirection(normalized_time, out dolly_pos, out dolly_dir);

@@ -206,6 +206,9 @@ public class ProfileManager
     if (index < 0 || index >= 64)
       return;
 
+    if (mCurrentProfile == null)
+      return;
+
     if (index >= 0 && index < 32)
     {
       // The & 31 keeps the shift count within 0 to 31 for a 32-bit int. The range check above
@@ -224,6 +227,9 @@ public class ProfileManager
   public static void UnsetToolTipsIndex(int index)
   {
     if (index < 0 || index >= 64)
+      return;
+
+    if (mCurrentProfile == null)
       return;
 
     if (index >= 0 && index < 32)
@@ -782,7 +788,7 @@ public class ProfileManager
 
         // This relies on enum order. Element values 0 to 3 are added by spell level; later
         // elements are added with fixed arguments 0, 120 and 0.
-        if ((int)projectile.mElementType < 4)
+        if (projectile.mElementType < GameManager.eElementType.DamageTypes)
         {
           // A left or right sequence that is empty is skipped, so a spell can map to one hand,
           // both hands or neither.

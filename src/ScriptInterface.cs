@@ -114,13 +114,13 @@ public class ScriptInterface
 			
 			string command;
 			
-			// Lines are split on '\r'. A following '\n' stays at the front of the next line and is
-			// stripped by Trim.
-			int index = mScriptText.IndexOf('\r');
+			// Lines are split on '\r', '\n' or "\r\n".
+			int index = mScriptText.IndexOfAny(new char[] { '\r', '\n' });
 			if (index >= 0)
 			{
 				command = mScriptText.Substring(0, index).Trim();
-				mScriptText = mScriptText.Substring(index + 1);
+				int skip = (mScriptText[index] == '\r' && index + 1 < mScriptText.Length && mScriptText[index + 1] == '\n') ? 2 : 1;
+				mScriptText = mScriptText.Substring(index + skip);
 			}
 			else
 			{
@@ -244,9 +244,7 @@ public class ScriptInterface
 			{
 				// Each argument string is converted to the parameter's type. A conversion that
 				// throws marks the line as an error instead of invoking.
-				object arg_temp = System.Convert.ChangeType(arg_string_list[arg_index], param_info.ParameterType);
-				
-				method_arg_list[arg_index] = arg_temp;
+				method_arg_list[arg_index] = System.Convert.ChangeType(arg_string_list[arg_index], param_info.ParameterType);
 			}
 			catch (System.Exception)
 			{
@@ -266,8 +264,8 @@ public class ScriptInterface
 	}
 	
 	[ScriptFunction("TestFunction")]
-	public static void TestFunction(int foo)
+	public static void TestFunction(int value)
 	{
-		Debug.Log("Print Yay: " + foo);
+		Debug.Log("Print Yay: " + value);
 	}
 }
