@@ -285,15 +285,21 @@ public class GameObjectGargoyle : GameObjectBird
     {
       mActiveGargoyleList.Remove( this );
     }
+    ReleasePerchClaim();
+    base.Destroy();
+  }
+
+  // Releases this gargoyle's perch claim so a later take-off can use that side.
+  private void ReleasePerchClaim()
+  {
     if( mGargoylePathLeft == this )
     {
       mGargoylePathLeft = null;
     }
-    if( mGargoylePathRight == this )
+    else if( mGargoylePathRight == this )
     {
       mGargoylePathRight = null;
     }
-    base.Destroy();
   }
 
   //-------------------------------------------------------------
@@ -633,15 +639,7 @@ public class GameObjectGargoyle : GameObjectBird
     points.Add( path.mControlPoints[1] );
     points.Add( path.mControlPoints[0] );
 
-    // Releases this gargoyle's perch claim so a later take-off can use that side.
-    if( mGargoylePathLeft == this )
-    {
-      mGargoylePathLeft = null;
-    }
-    else if( mGargoylePathRight == this )
-    {
-      mGargoylePathRight = null;
-    }
+    ReleasePerchClaim();
 
     // Reserves the landing point so other gargoyles see it as taken while this one is in the air.
     mLandingPosition = path.mControlPoints[0];
