@@ -107,9 +107,6 @@ public class GameObjectBarghest : GameObjectCreature
 	
 	public override float OnDamage(GameManager.eElementType damage_type, float damage, bool no_sound = false, bool no_anim = false)
 	{
-		// The base adjusts the damage first; the state scaling below applies to that result.
-		damage = base.OnDamage(damage_type, damage, no_sound, no_anim);
-		
 		// The first hit of any element starts the charge at three times the starting walk speed.
 		if (mState == eBarghestState.Approach)
 		{
@@ -131,6 +128,9 @@ public class GameObjectBarghest : GameObjectCreature
 			damage *= kDamageScalar * 1.25f;
 		else if (mState == eBarghestState.Retreat)
 			damage *= 0.25f;
+		
+		// The base applies the scaled damage and returns what it removed.
+		damage = base.OnDamage(damage_type, damage, no_sound, no_anim);
 		
 		return damage;
 	}
