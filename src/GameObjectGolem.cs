@@ -438,11 +438,11 @@ public class GameObjectGolem : GameObjectCreature
                 {
                     // Check if children are dead.
                     bool children_alive = false;
-                    // The wave is told the parent was killed only when every sibling is Dead, so
-                    // this can happen once per child that dies after the others.
+                    // The wave is told the parent was killed only when every sibling is Dead and
+                    // has run this check, so of children dying on one tick only the last reports.
                     foreach (GameObjectGolem child in mParent.mChildList)
                     {
-                        if (child.mState != eGolemState.Dead)
+                        if (child.mState != eGolemState.Dead || child.mNotifySpawnWave)
                         {
                             children_alive = true;
                             break;
