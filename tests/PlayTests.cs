@@ -97,6 +97,57 @@ public class PlayTests
     Assert.Single(SpawnWaveManager.FindSpawnWave("Pack").mSpawnedList);
   }
 
+  /// <summary>Adds a wave of one creature at the level's own spawn points for it and runs until it is in play.</summary>
+  static T SpawnOne<T>(GameHost host, string creature, string element) where T : GameObjectCreature
+  {
+    GameManager.LoadPriorityCreature(GameManager.StringToCreature(creature), GameManager.StringToElement(element), true);
+    foreach (string line in new[] { "AddSpawnWave('One', '" + creature + "', '" + element + "', '" + creature + "Spawns', 1, 0, 1, '')", "ActivateSpawnWave('One', true)" })
+    {
+      Assert.True(ScriptInterface.ExecCommand(line));
+    }
+    for (int i = 0; i < 60 && !GameManager.Instance.mTargetList.OfType<T>().Any(); i++) host.Run(0.5f);
+    return GameManager.Instance.mTargetList.OfType<T>().First();
+  }
+
+  [Fact]
+  public void ABarghestTakesMoreDamageWhenItChargesAndLessWhenFireDrivesItBack()
+  {
+    GameHost host = BeginFirstMission("Hound");
+    GameObjectBarghest barghest = SpawnOne<GameObjectBarghest>(host, "Barghest", "Lightning");
+    float scale = LevelManager.GetRealmDamageScale();
+    float health = barghest.Health;
+    GameManager.ApplyDamage(GameManager.eElementType.Ice, barghest, 10.0f, false);    // the first hit starts the charge
+    Assert.Equal(12.5f * scale, health - barghest.Health, 3);
+    health = barghest.Health;
+    GameManager.ApplyDamage(GameManager.eElementType.Fire, barghest, 10.0f, false);   // fire while charging: retreat
+    Assert.Equal(2.5f * scale, health - barghest.Health, 3);
+  }
+
+  [Fact]
+  public void AGolemsChildrenFallingOnOneTickCountTheGolemKilledOnce()
+  {
+    GameHost host = BeginFirstMission("Quarry");
+    GameObjectGolem golem = SpawnOne<GameObjectGolem>(host, "Golem", "Ice");
+    // a golem falls to pieces from a hit taken while it stands, walks or fights, not while it roars
+    System.Func<GameObjectGolem, bool> standing = g => g.IsActive() && !g.IsPlayingAnimTaunt;
+    for (int i = 0; i < 120 && !standing(golem); i++) host.Run(0.1f);
+    GameManager.ApplyDamage(GameManager.eElementType.Fire, golem, golem.Health * 10.0f, false);   // it splits in three
+    GameObjectGolem[] children = new GameObjectGolem[0];
+    for (int i = 0; i < 200 && (children.Length < 3 || !children.All(standing)); i++)
+    {
+      host.Run(0.1f);
+      children = GameManager.Instance.mTargetList.OfType<GameObjectGolem>().Where(c => c != golem).ToArray();
+    }
+    Assert.Equal(3, children.Length);
+    foreach (GameObjectGolem child in children)
+    {
+      GameManager.ApplyDamage(GameManager.eElementType.Fire, child, child.Health * 10.0f, false);
+    }
+    host.Run(4.0f);
+    Assert.Equal(1, SpawnWaveManager.mTotalKillCount);
+    Assert.Equal(LevelManager.CalculateKillReward(-1, 1, children[0].mCampaignScale, false), LevelManager.CalculateKillRewards(), 3);   // one kill paid
+  }
+
   [Fact]
   public void TheKillLimitEndsTheMissionAndTheResultsPayTheReward()
   {
